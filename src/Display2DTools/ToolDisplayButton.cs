@@ -11,7 +11,7 @@ namespace Display2DTools
 {
     public class ToolDisplayItem
     {
-        public DataSelectType SelectType = DataSelectType.SELECT_INACTIVE;
+        public DataSelectType SelectType = DataSelectType.Deselected;
 
         public IDataHolder DataHolder;
 
@@ -90,7 +90,7 @@ namespace Display2DTools
                 {
                     if (m_CurveDisplay.DataVector.HasChanged)
                         e.Graphics.DrawImage(Display2DTools.Properties.Resources.Floppy_not_saved_32x32, 1, 1, 24, 24);
-                    if (di.SelectType == DataSelectType.SELECT_ACTIVE && m_AllowCheckUse)
+                    if (di.SelectType == DataSelectType.Selected && m_AllowCheckUse)
                     {
                         e.Graphics.DrawLine(m_DrawPen, this.Width - 12, 9, this.Width - 8, 13);
                         e.Graphics.DrawLine(m_DrawPen, this.Width - 8, 13, this.Width - 4, 3);
@@ -98,7 +98,7 @@ namespace Display2DTools
                     m_CurveDisplay.CurveColor = m_CurveColor;
                     if (m_UseFadingForSelect)
                     {
-                        if (dh.SelectState == DataSelectType.SELECT_ACTIVE)
+                        if (di.SelectType == DataSelectType.Selected)
                             m_CurveDisplay.DrawFaded = false;
                         else if (this.CheckState == CheckState.Checked)
                             m_CurveDisplay.DrawFaded = true;
@@ -114,7 +114,7 @@ namespace Display2DTools
                 else if (m_Image != null)
                 {
                     e.Graphics.DrawImage(m_Image, 1, 1, this.Width - 2, this.Height - 2);
-                    if (di.SelectType == DataSelectType.SELECT_ACTIVE && m_AllowCheckUse)
+                    if (di.SelectType == DataSelectType.Selected && m_AllowCheckUse)
                     {
                         e.Graphics.DrawLine(m_DrawPen, this.Width - 12, 9, this.Width - 8, 13);
                         e.Graphics.DrawLine(m_DrawPen, this.Width - 8, 13, this.Width - 4, 3);

@@ -214,6 +214,7 @@ namespace Display2DTools
             set
             {
                 m_AnnotData.DrawColor = value;
+                m_DrawText.TextColor = value;
             }
         }
 
@@ -386,12 +387,14 @@ namespace Display2DTools
 
         public bool AnnotationLimits(out double Left, out double Right, out double Top, out double Bottom)
         {
-            return m_Curve.GetLimits(out Left, out Right, out Top, out Bottom);
+            Left = Right = Top = Bottom = 0.0;
+            return m_Curve.GetLimits(ref Left, ref Right, ref Top, ref Bottom);
         }
 
         public bool AnnotationLimitsInRange(double Left, double Right, out double Top, out double Bottom)
         {
-            return m_Curve.GetLimits(out Left, out Right, out Top, out Bottom);
+            Top = Bottom = 0.0;
+            return m_Curve.GetLimits(ref Left, ref Right, ref Top, ref Bottom);
         }
 
 

@@ -76,7 +76,7 @@ namespace Display2DTools
             }
 
             IVectorAxis Axis = null;
-            DataVector.GetAxisByType(DimensionTypes.DT_Y, ref Axis);
+            DataVector.GetAxisByType(DimensionTypes.Y, ref Axis);
 
 
             // clear list

@@ -40,4 +40,23 @@ namespace Display2DTools
         /// </summary>
         public double BottomValue;
     }
+
+    /// <summary>
+    /// Places the text annotations of a curve's vector again for the curve's current size and limits.
+    /// </summary>
+    public class AnnotationAdjust
+    {
+        /// <summary>
+        /// Fills an <c>AnnotationAdjustInfo</c> from the curve and lays its vector's text annotations out with it.
+        /// </summary>
+        public void DoAllSteps(System.Drawing.Graphics Grafx, DisplayInterfaces.ICurveDisplayInterface Curve)
+        {
+            AnnotationAdjustInfo Info = new AnnotationAdjustInfo();
+            Info.Width = Curve.Width;
+            Info.Height = Curve.Height;
+            Info.Location = Curve.Location;
+            Curve.GetLimits(ref Info.LeftValue, ref Info.RightValue, ref Info.TopValue, ref Info.BottomValue);
+            new AnnotationAdjustNoDisplay().AdjustAnnotationToFitDisplay(Grafx, Curve.DataVector, Info);
+        }
+    }
 }

@@ -1,0 +1,10 @@
+namespace DataVectorInterfaces
+{
+    /// <summary>
+    /// The kinds of annotation.
+    /// </summary>
+    public enum AnnotationTypes
+    {
+        TEXT
+    }
+}

@@ -1,0 +1,4 @@
+namespace DataVectorInterfaces
+{
+    public delegate void ContainerEventHandler(object sender, NorleriaDefines.ChangeEventArgs e);
+}

@@ -1,0 +1,4 @@
+namespace DataVectorInterfaces
+{
+    public delegate void EndDataVectorChangeHandler(IDataVector DataVector, object ChangeInfo);
+}

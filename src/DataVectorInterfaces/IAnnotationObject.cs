@@ -1,0 +1,11 @@
+namespace DataVectorInterfaces
+{
+    /// <summary>
+    /// One annotation of a data vector.
+    /// </summary>
+    public interface IAnnotationObject
+    {
+        AnnotationTypes AnnotationType { get; }
+        int StyleClass { get; }
+    }
+}

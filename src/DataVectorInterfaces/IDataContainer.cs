@@ -1,0 +1,9 @@
+namespace DataVectorInterfaces
+{
+    /// <summary>
+    /// A container of data holders.
+    /// </summary>
+    public interface IDataContainer
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using DataVectorInterfaces;
+using DisplayInterfaces;
+
+namespace Display2DControls
+{
+    /// <summary>
+    /// Makes the curve objects that draw data vectors.
+    /// </summary>
+    public class CurveFactory : ICurveFactory
+    {
+        public ICurveDisplayInterface GetCurveObject(IDataVector DataVector, DisplayCurveStyles Style)
+        {
+            if (DataVector == null)
+                return null;
+            return new VectorCurve(DataVector, Style);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DisplayInterfaces
+{
+    /// <summary>
+    /// The styles a curve object is made in.
+    /// </summary>
+    public enum DisplayCurveStyles
+    {
+        DISPLAY_CURVE_VECTOR,
+        XVIEW
+    }
+}

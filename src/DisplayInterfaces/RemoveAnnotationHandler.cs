@@ -1,0 +1,4 @@
+namespace DisplayInterfaces
+{
+    public delegate void RemoveAnnotationHandler(IAnnotationDrawObject AnnotObject);
+}

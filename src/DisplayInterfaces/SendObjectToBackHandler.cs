@@ -1,0 +1,4 @@
+namespace DisplayInterfaces
+{
+    public delegate void SendObjectToBackHandler(IAnnotationDrawObject AnnotObject);
+}

@@ -1,0 +1,4 @@
+namespace DisplayInterfaces
+{
+    public delegate void SendObjectToFrontHandler(IAnnotationDrawObject AnnotObject);
+}
