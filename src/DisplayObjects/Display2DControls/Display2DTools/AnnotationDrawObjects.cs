@@ -100,9 +100,10 @@ namespace Display2DTools
             {
                 if (m_EnableAnnotation)
                 {
+                    ShowAnnotation = true;
                     foreach (DisplayBaseItems.AnnotationDisableItem HideItem in m_AnnotationDisableItems)
                     {
-                        ShowAnnotation = HideItem.EditAnnotationItem(Annot);
+                        ShowAnnotation &= HideItem.EditAnnotationItem(Annot);
                     }
                 }
                 else
@@ -198,7 +199,7 @@ namespace Display2DTools
                     {
                         foreach (DisplayBaseItems.AnnotationHideItem HideItem in m_AnnotationHideItems)
                         {
-                            ShowAnnotation = HideItem.ShowAnnotationItem(Annot);
+                            ShowAnnotation &= HideItem.ShowAnnotationItem(Annot);
                         }
                     }
                     else
@@ -311,7 +312,7 @@ namespace Display2DTools
                     {
                         foreach (DisplayBaseItems.AnnotationDisableItem HideItem in m_AnnotationDisableItems)
                         {
-                            ShowAnnotation = HideItem.EditAnnotationItem(Annot);
+                            ShowAnnotation &= HideItem.EditAnnotationItem(Annot);
                         }
                     }
                     else

@@ -1717,7 +1717,7 @@ namespace Display2DTools
         {
             get
             {
-                return m_DataItemList[index];
+                return m_DataItemList[index].DataHolder;
             }
             set
             {
