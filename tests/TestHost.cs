@@ -22,7 +22,7 @@ namespace Display2DToolsTests
             HostForm.ClientSize = new Size(400, 300);
             ClientSize = new Size(400, 300);
             HostForm.Controls.Add(this);
-            CreateControl();
+            HostForm.Show();
             foreach (double[] Y in (Curves.Length > 0 ? Curves : new[] { PeakY }))
             {
                 DataVector Vector = new DataVector(Line(0.0, 0.1, Y.Length), Y, AxisTypes.Volts);
@@ -62,7 +62,7 @@ namespace Display2DToolsTests
             OnMouseDown(new MouseEventArgs(Button, 1, X, Y, 0));
         }
 
-        public void Move(int X, int Y, MouseButtons Button = MouseButtons.Left)
+        public new void Move(int X, int Y, MouseButtons Button = MouseButtons.Left)
         {
             OnMouseMove(new MouseEventArgs(Button, 0, X, Y, 0));
         }
@@ -79,7 +79,7 @@ namespace Display2DToolsTests
             Up(X2, Y2);
         }
 
-        public void DoubleClick(int X, int Y)
+        public new void DoubleClick(int X, int Y)
         {
             OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, X, Y, 0));
         }
