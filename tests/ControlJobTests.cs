@@ -132,7 +132,7 @@ namespace Display2DToolsTests
         /// </summary>
         private class PaintedButton : ToolDisplayButton
         {
-            public Bitmap Paint(ToolDisplayItem Item)
+            public Bitmap PaintItem(ToolDisplayItem Item)
             {
                 ToolStrip Strip = new ToolStrip();
                 Strip.Items.Add(this);
@@ -165,7 +165,7 @@ namespace Display2DToolsTests
             DataHolder Curve = Holder("Trace");
             ((DataVector)Curve.Data).HasChanged = true;
             PaintedButton Button = new PaintedButton();
-            Bitmap Picture = Button.Paint(new ToolDisplayItem { DataHolder = Curve, SelectType = DataSelectType.Selected });
+            Bitmap Picture = Button.PaintItem(new ToolDisplayItem { DataHolder = Curve, SelectType = DataSelectType.Selected });
 
             Assert.Equal("Trace\rTrace.dat", Button.ToolTipText);
             Assert.True(Count(Picture, new Rectangle(1, 8, 46, 32), c => c.R < 80 && c.G < 80 && c.B < 80) > 20);
@@ -175,7 +175,7 @@ namespace Display2DToolsTests
             using (Graphics g = Graphics.FromImage(Red))
                 g.Clear(Color.Red);
             PaintedButton ImageButton = new PaintedButton();
-            Bitmap ImagePicture = ImageButton.Paint(new ToolDisplayItem { DataHolder = new DataHolder(Red, "Photo", "") });
+            Bitmap ImagePicture = ImageButton.PaintItem(new ToolDisplayItem { DataHolder = new DataHolder(Red, "Photo", "") });
             Assert.Equal("Photo", ImageButton.ToolTipText);
             Assert.Equal(Color.Red.ToArgb(), ImagePicture.GetPixel(24, 24).ToArgb());
             Assert.Equal(0, Count(ImagePicture, new Rectangle(36, 3, 9, 11), c => c.ToArgb() == SystemColors.Highlight.ToArgb()));
