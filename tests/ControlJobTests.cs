@@ -236,6 +236,25 @@ namespace Display2DToolsTests
         }
 
         [Fact]
+        public void DataTraySortsByNameAndByDate()
+        {
+            using (DataVectorToolStrip Tray = new DataVectorToolStrip())
+            {
+                DataHolder C = Holder("C"), A = Holder("A"), B = Holder("B");
+                A.DateTime = new System.DateTime(2020, 1, 3);
+                B.DateTime = new System.DateTime(2020, 1, 1);
+                C.DateTime = new System.DateTime(2020, 1, 2);
+                foreach (DataHolder Each in new[] { C, A, B })
+                    Tray.Add(Each);
+
+                Tray.SortByName();
+                Assert.Equal(new object[] { A, B, C }, new[] { Tray[0], Tray[1], Tray[2] });
+                Tray.SortByDate();
+                Assert.Equal(new object[] { B, C, A }, new[] { Tray[0], Tray[1], Tray[2] });
+            }
+        }
+
+        [Fact]
         public void OverviewStripReportsTheWindowThatTheUserSets()
         {
             using (Form Owner = new Form())
@@ -280,6 +299,14 @@ namespace Display2DToolsTests
                 Assert.True(Ui.PumpUntil(() => Window != null, 2000));
                 Ui.Raise(Pan, "OnMouseUp", Ui.Mouse(2, Pan.Height - 2));
                 Assert.Equal(210.0, Window[0], 3);
+
+                double[] Vertical = null;
+                View.OnXViewYLimitsChangeHandler += (Top, Bottom) => Vertical = new[] { Top, Bottom };
+                Label YZoom = Ui.Field<Label>(View, "lblYZoomRest");
+                Ui.Raise(YZoom, "OnMouseDown", Ui.Mouse(YZoom.Width - 2, 2));
+                Assert.True(Ui.PumpUntil(() => Vertical != null, 2000));
+                Ui.Raise(YZoom, "OnMouseUp", Ui.Mouse(YZoom.Width - 2, 2));
+                Assert.Equal(new[] { 9.08, 1 }, Vertical, new Close());
             }
         }
     }
