@@ -8,6 +8,7 @@ using DataVectorBaseItems;
 using DataVectorInterfaces;
 using Display2DTools;
 using DisplayInterfaces;
+using NorleriaUtilities;
 
 namespace Display2DToolsExample
 {
@@ -140,6 +141,52 @@ namespace Display2DToolsExample
                 ReportEvents(Tool);
             m_Host.ActiveTool = Tool;
             m_Status.Text = ((DisplayToolTypes)ToolType).ToString();
+            SetInitialValues(Tool);
+            MultiRegionTool Regions = Tool as MultiRegionTool;
+            if (Regions != null)
+                Regions.RegionList.Add(new XXPairObject { XValue1 = 2, XValue2 = 4 });
+            MultiCursorTool Cursors = Tool as MultiCursorTool;
+            if (Cursors != null)
+                Cursors.AddCursorTool("Cursor", 5, Color.Red, 1);
+            RollZoomTool Zoom = Tool as RollZoomTool;
+            if (Zoom != null)
+                Zoom.OnRollZoomRegionUpdateHandler += Zoom_OnRollZoomRegionUpdateHandler;
+            m_Host.Refresh();
+        }
+
+        /// <summary>
+        /// Zooms the selected curve to the box that the roll/zoom tool confirmed (pixels of the plot).
+        /// </summary>
+        private void Zoom_OnRollZoomRegionUpdateHandler(int Left, int Right, int Top, int Bottom)
+        {
+            double LeftValue = 0, RightValue = 0, TopValue = 0, BottomValue = 0;
+            m_Host.GetXValueAtXPos(Left, ref LeftValue);
+            m_Host.GetXValueAtXPos(Right, ref RightValue);
+            m_Host.GetYValueAtYPos(Top, ref TopValue);
+            m_Host.GetYValueAtYPos(Bottom, ref BottomValue);
+            m_Host.SetLimitsOnSelectedCurve(LeftValue, RightValue, TopValue, BottomValue);
+        }
+
+        /// <summary>
+        /// Places the flags and arrows of the tools that have them inside the visible range.
+        /// </summary>
+        private void SetInitialValues(IDrawingToolInterface Tool)
+        {
+            double Left = 0, Right = 0, Top = 0, Bottom = 0;
+            m_Host.GetLimits(ref Left, ref Right, ref Top, ref Bottom);
+            Func<double, double> At = Part => Left + Part * (Right - Left);
+            if (Tool is AreaTool)
+                ((AreaTool)Tool).SetInitialValues(At(0.4), At(0.6), At(0.3), At(0.7));
+            if (Tool is RZ_AreaTool)
+                ((RZ_AreaTool)Tool).SetInitialValues(At(0.4), At(0.6), At(0.3), At(0.7));
+            if (Tool is RegionTool)
+                ((RegionTool)Tool).SetInitialValues(At(0.4), At(0.6));
+            if (Tool is RZ_RegionTool)
+                ((RZ_RegionTool)Tool).SetInitialValues(At(0.4), At(0.6));
+            if (Tool is PeakHeightTool)
+                ((PeakHeightTool)Tool).SetInitialValues(At(0.5), At(0.3), At(0.7));
+            if (Tool is RZ_PeakHeightTool)
+                ((RZ_PeakHeightTool)Tool).SetInitialValues(At(0.5), At(0.3), At(0.7));
         }
 
         /// <summary>
