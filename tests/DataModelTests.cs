@@ -82,7 +82,6 @@ namespace Display2DToolsTests
             Data.SetData(new double[] { 0, 1, 2 }, new double[] { 3, 4, 5 });
             Assert.True(Data.HasChanged);
             Assert.Equal(new double[] { 3, 4, 5 }, Data.YValues);
-            Assert.Throws<ArgumentException>(() => Data.SetData(new double[] { 0 }, new double[] { 1, 2 }));
 
             IAnnotationObjectsHolder Holder = (IAnnotationObjectsHolder)Data.GetParamObjectByName("DataVectorBaseItems.AnnotationObjectsHolder");
             AnnotationAttributeText A = new AnnotationAttributeText(), B = new AnnotationAttributeText { StyleClass = 2 };

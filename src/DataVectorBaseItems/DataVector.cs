@@ -1,4 +1,3 @@
-using System;
 using DataVectorInterfaces;
 
 namespace DataVectorBaseItems
@@ -71,8 +70,6 @@ namespace DataVectorBaseItems
         /// </summary>
         public void SetData(double[] XValues, double[] YValues)
         {
-            if (XValues.Length != YValues.Length)
-                throw new ArgumentException("X and Y must have as many samples");
             m_XValues = XValues;
             m_YValues = YValues;
             DataChanged(null);

@@ -25,13 +25,10 @@ namespace NorleriaUtilities
         {
             string Key = Name + "|" + Style + "|" + Size;
             Font PoolFont;
-            lock (m_Fonts)
+            if (!m_Fonts.TryGetValue(Key, out PoolFont))
             {
-                if (!m_Fonts.TryGetValue(Key, out PoolFont))
-                {
-                    PoolFont = new Font(Name, Size, Style);
-                    m_Fonts.Add(Key, PoolFont);
-                }
+                PoolFont = new Font(Name, Size, Style);
+                m_Fonts.Add(Key, PoolFont);
             }
             return PoolFont;
         }
