@@ -181,6 +181,30 @@ namespace Display2DToolsTests
             Assert.Equal(0, Count(ImagePicture, new Rectangle(36, 3, 9, 11), c => c.ToArgb() == SystemColors.Highlight.ToArgb()));
         }
 
+        [Fact]
+        public void ReversedDataButtonDrawsTheCurveMirrored()
+        {
+            DataVector Ramp = new DataVector(TestHost.Line(0, 1, 11), TestHost.Line(0, 1, 11), AxisTypes.Volts);
+            System.Func<bool, double> LeftSideHeight = Reverse =>
+            {
+                PaintedButton Button = new PaintedButton { ReverseDisplay = Reverse };
+                Bitmap Picture = Button.PaintItem(new ToolDisplayItem { DataHolder = new DataHolder(Ramp, "Ramp", "") });
+                int Sum = 0, Found = 0;
+                for (int x = 2; x < 12; x++)
+                    for (int y = 8; y < 40; y++)
+                        if (Picture.GetPixel(x, y).R < 80)
+                        {
+                            Sum += y;
+                            Found++;
+                        }
+                Assert.True(Found > 0);
+                return (double)Sum / Found;
+            };
+
+            Assert.True(LeftSideHeight(false) > 30);
+            Assert.True(LeftSideHeight(true) < 18);
+        }
+
         private static ToolDisplayButton[] Buttons(DataVectorToolStrip Tray)
         {
             List<ToolDisplayButton> Found = new List<ToolDisplayButton>();
