@@ -4,7 +4,7 @@ using DisplayInterfaces;
 namespace Display2DControls
 {
     /// <summary>
-    /// Makes the curve objects that draw data vectors.
+    /// Makes the curve objects that draw data vectors; every style is drawn as a line.
     /// </summary>
     public class CurveFactory : ICurveFactory
     {
@@ -12,7 +12,7 @@ namespace Display2DControls
         {
             if (DataVector == null)
                 return null;
-            return new VectorCurve(DataVector, Style);
+            return new VectorCurve(DataVector);
         }
     }
 }

@@ -17,8 +17,6 @@ namespace Display2DControls
 
         private IDataHolder m_DataHolder;
 
-        private DisplayCurveStyles m_Style;
-
         private Point m_Location;
 
         private int m_Width = 100;
@@ -35,9 +33,8 @@ namespace Display2DControls
 
         private Bitmap m_Image;
 
-        public VectorCurve(IDataVector DataVector, DisplayCurveStyles Style)
+        public VectorCurve(IDataVector DataVector)
         {
-            m_Style = Style;
             this.DataVector = DataVector;
         }
 
@@ -58,11 +55,6 @@ namespace Display2DControls
         {
             get { return m_DataHolder; }
             set { m_DataHolder = value; }
-        }
-
-        public DisplayCurveStyles Style
-        {
-            get { return m_Style; }
         }
 
         public Point Location
