@@ -259,6 +259,46 @@ namespace Display2DToolsTests
             }
         }
 
+        private static IDataHolder[] Shown(DataVectorToolStrip Tray)
+        {
+            List<IDataHolder> Found = new List<IDataHolder>();
+            foreach (ToolDisplayButton Each in Buttons(Tray))
+                Found.Add(Each.DisplayedDataHolder == null ? null : Each.DisplayedDataHolder.DataHolder);
+            return Found.ToArray();
+        }
+
+        [Fact]
+        public void DataTrayPutsEachItemInItsButtonWithOrWithoutSeparatorsAndCentred()
+        {
+            using (DataVectorToolStrip Tray = new DataVectorToolStrip())
+            {
+                ToolStrip Strip = Ui.Field<ToolStrip>(Tray, "toolStrip1");
+                Tray.ShowSeparatorLines = true;
+                Tray.NumberOfButtons = 3;
+                Assert.Equal(5, Strip.Items.Count);
+                DataHolder[] Items = { Holder("A"), Holder("B"), Holder("C"), Holder("D"), Holder("E") };
+                for (int i = 0; i < 3; i++)
+                {
+                    Items[i].FileFolder = true;
+                    Tray.Add(Items[i]);
+                }
+                Assert.Equal(new IDataHolder[] { Items[0], Items[1], Items[2] }, Shown(Tray));
+
+                Tray.ShowSeparatorLines = false;
+                Assert.Equal(3, Strip.Items.Count);
+                Assert.Equal(new IDataHolder[] { Items[0], Items[1], Items[2] }, Shown(Tray));
+
+                Tray.NumberOfButtons = 2;
+                Tray.Add(Items[3]);
+                Tray.Add(Items[4]);
+                Tray.Center = true;
+                Ui.Raise(Ui.Field<HScrollBar>(Tray, "hScrollBar"), "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 3));
+                Assert.Equal(new IDataHolder[] { Items[2], Items[3] }, Shown(Tray));
+                Click(Buttons(Tray)[1]);
+                Assert.Equal(new IDataHolder[] { Items[2], Items[3] }, Shown(Tray));
+            }
+        }
+
         [Fact]
         public void DataTraySortsByNameAndByDate()
         {
@@ -331,7 +371,37 @@ namespace Display2DToolsTests
                 Assert.True(Ui.PumpUntil(() => Vertical != null, 2000));
                 Ui.Raise(YZoom, "OnMouseUp", Ui.Mouse(YZoom.Width - 2, 2));
                 Assert.Equal(new[] { 9.08, 1 }, Vertical, new Close());
+
+                View.ScaleRanges = new Dictionary<AxisTypes, IScaleRange> { { AxisTypes.Volts, new TopAtMost(5) } };
+                Vector.DataChanged(null);
+                double[] Limits = new double[4];
+                Ui.Field<ICurveDisplayInterface>(View, "m_Curve").GetLimits(ref Limits[0], ref Limits[1], ref Limits[2], ref Limits[3]);
+                Assert.Equal(5.0, Limits[2]);
             }
+        }
+    }
+
+    /// <summary>
+    /// A scale range whose top is at most the given value.
+    /// </summary>
+    public class TopAtMost : IScaleRange
+    {
+        private double m_Limit;
+
+        public TopAtMost(double Limit)
+        {
+            m_Limit = Limit;
+        }
+
+        public bool UseLowerLimit { get { return false; } }
+        public bool UseUpperLimit { get { return true; } }
+        public double ScaleLowerLimit { get { return double.NaN; } }
+        public double ScaleUpperLimit { get { return m_Limit; } }
+
+        public bool ValidateRange(ref double Top, ref double Bottom)
+        {
+            Top = System.Math.Min(Top, m_Limit);
+            return true;
         }
     }
 }

@@ -1118,6 +1118,7 @@ namespace Display2DTools
             double top = 0;
             double bottom = 0;
             this.m_Curve.GetFullLimits(ref top, ref bottom, ref m_FullTop, ref m_FullBottom);
+            this.ValidateRange(DataVector, ref this.m_FullTop, ref this.m_FullBottom);
             this.m_Curve.SetLimits(this.m_CurveLeft, this.m_CurveRight, this.m_FullTop, this.m_FullBottom);
         }
         

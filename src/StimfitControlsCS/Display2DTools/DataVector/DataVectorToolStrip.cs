@@ -514,7 +514,7 @@ namespace Display2DTools
                         }
                         else
                         {
-                            m_FirstDataVector = SelectedToolIndex - NumberOfButtons;
+                            m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
                         }
                     }
                     else
@@ -610,7 +610,7 @@ namespace Display2DTools
                         BottomToolItemIndex = m_DataItemList.IndexOf(DataItem);
                         TopToolItemIndex = BottomToolItemIndex;
 
-                        if (m_LastSelectedItem != null)
+                        if (m_DataItemList.Contains(m_LastSelectedItem))
                         {
                             TopToolItemIndex = m_DataItemList.IndexOf(m_LastSelectedItem);
                         }
@@ -656,7 +656,7 @@ namespace Display2DTools
                     }
                     else
                     {
-                        m_FirstDataVector = SelectedToolIndex - NumberOfButtons;
+                        m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
                     }
 
                     if (m_FirstDataVector < 0)
@@ -853,11 +853,10 @@ namespace Display2DTools
             {
                 if (m_ShowSeparatorLines != value)
                 {
-                    m_ShowSeparatorLines = value;
-
                     int CurrentNumberOfButtons = NumberOfButtons;
 
                     NumberOfButtons = 1;
+                    m_ShowSeparatorLines = value;
                     NumberOfButtons = CurrentNumberOfButtons;
 
                     toolStrip1.Refresh();
@@ -1002,7 +1001,7 @@ namespace Display2DTools
                     {
                         if (TheDataItem.DataHolder.FileFolder)
                         {
-                            TheChanButton = toolStrip1.Items[ButtonCounter] as ToolDisplayButton;
+                            TheChanButton = toolStrip1.Items[m_ShowSeparatorLines ? ButtonCounter * 2 : ButtonCounter] as ToolDisplayButton;
                             if (TheChanButton != null)
                             {
                                 TheChanButton.DisplayedDataHolder = TheDataItem;
@@ -1374,7 +1373,7 @@ namespace Display2DTools
                         while (NumberOfButtons > value)
                         {
                             toolStrip1.Items.RemoveAt(toolStrip1.Items.Count - 1);
-                            if (m_ShowSeparatorLines)
+                            if (m_ShowSeparatorLines && toolStrip1.Items.Count > 0)
                             {
                                 toolStrip1.Items.RemoveAt(toolStrip1.Items.Count - 1);
                             }
