@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Display2DTools;
 using DisplayBaseItems;
@@ -25,6 +26,39 @@ namespace Display2DToolsTests
             return Made;
         }
 
+        /// <summary>
+        /// A mouse move makes the tool (or the class that declares m_Grafx) take a new Graphics of the host: the one
+        /// that it held before is released.
+        /// </summary>
+        private static void AssertMoveReleasesGraphics(TestHost Host, object Tool, System.Type Declarer, int X, int Y, MouseButtons Button)
+        {
+            System.Reflection.FieldInfo Held = Declarer.GetField("m_Grafx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Graphics Before = (Graphics)Held.GetValue(Tool);
+            Host.Move(X, Y, Button);
+            Assert.NotSame(Before, Held.GetValue(Tool));
+            Assert.Throws<System.ArgumentException>(() => Before.DpiX);
+        }
+
+        /// <summary>
+        /// After the curve's scale changes behind the tool's back, one paint of the tool alone on a white picture.
+        /// </summary>
+        private static Bitmap PaintAfterRescale(TestHost Host, IDrawingToolInterface Tool, double Left, double Right)
+        {
+            ((ICurveDisplayInterface)Host.SelectedCurve).SetLimits(Left, Right, 10, 0);
+            Bitmap Picture = new Bitmap(400, 300);
+            using (Graphics g = Graphics.FromImage(Picture))
+            {
+                g.Clear(Color.White);
+                Tool.Draw(g);
+            }
+            return Picture;
+        }
+
+        private static bool Drawn(Bitmap Picture, IDrawingToolInterface Tool, int X, int Y)
+        {
+            return Picture.GetPixel(X, Y).ToArgb() == Tool.DrawColor.ToArgb();
+        }
+
         [Fact]
         public void DrawLineReportsTheDragInDataUnits()
         {
@@ -44,6 +78,8 @@ namespace Display2DToolsTests
                 Complete = null;
                 Host.Drag(20, 30, 25, 34);
                 Assert.Null(Complete);
+
+                AssertMoveReleasesGraphics(Host, Line, typeof(DrawLineTool), 50, 50, MouseButtons.None);
             }
         }
 
@@ -82,6 +118,13 @@ namespace Display2DToolsTests
 
                 Host.Drag(80, 260, 40, 260);
                 Assert.Equal(new[] { 3.0, 8, 1, 8 }, Complete, new Close());
+
+                Area.SetInitialValues(3, 7, 4, 6);
+                Bitmap Picture = PaintAfterRescale(Host, Area, 1, 11);
+                int BaseY = 0;
+                Host.GetYPosAtXPos(120, ref BaseY);
+                Assert.True(Drawn(Picture, Area, 75, 19), "the left flag is not at x = 3");
+                Assert.True(Drawn(Picture, Area, 120, BaseY - 10), "the left base arrow is not on the curve at x = 4");
             }
         }
 
@@ -100,6 +143,14 @@ namespace Display2DToolsTests
 
                 Host.Drag(360, 270, 360, 240);
                 Assert.Equal(new[] { 0.0, 10, 9, -1 }, Host.Limits(), new Close());
+                AssertMoveReleasesGraphics(Host, Area, typeof(BaseRollZoomTool), 360, 270, MouseButtons.None);
+
+                Area.SetInitialValues(3, 7, 4, 6);
+                Bitmap Picture = PaintAfterRescale(Host, Area, 1, 11);
+                int BaseY = 0;
+                Host.GetYPosAtXPos(120, ref BaseY);
+                Assert.True(Drawn(Picture, Area, 75, 19), "the left flag is not at x = 3");
+                Assert.True(Drawn(Picture, Area, 120, BaseY - 10), "the left base arrow is not on the curve at x = 4");
             }
         }
 
@@ -139,6 +190,11 @@ namespace Display2DToolsTests
 
                 Host.Drag(312, 19, 352, 19);
                 Assert.Equal(new[] { 4.0, 9 }, Complete, new Close());
+
+                Host.Drag(168, 19, 368, 19);
+                Assert.Equal(new[] { 4.0, 9.5 }, Complete, new Close());
+                Host.Drag(372, 19, 120, 19);
+                Assert.Equal(new[] { 2.7, 9.5 }, Complete, new Close());
             }
         }
 
@@ -165,6 +221,17 @@ namespace Display2DToolsTests
                 Host.Drag(160, 210, 160, 180);
                 Assert.Equal(4.0, Level, 3);
                 Assert.Equal(4.0, Regions.LevelList[0], 3);
+
+                Regions.TopList.Add(7);
+                Regions.UseTopList = true;
+                int Paints = 0;
+                Host.Paint += (Sender, e) => Paints++;
+                Host.Down(160, 90);
+                Paints = 0;
+                Host.Move(160, 60);
+                Assert.Equal(8.0, Regions.TopList[0], 3);
+                Assert.True(Paints > 0, "the display does not follow the top bar");
+                Host.Up(160, 60);
             }
         }
 
@@ -225,6 +292,8 @@ namespace Display2DToolsTests
 
                 Cross.SetCrosshairPosition(2.5);
                 Assert.Equal(2.5, Reported[0], 3);
+
+                AssertMoveReleasesGraphics(Host, Cross, typeof(CrossHairTool), 100, 100, MouseButtons.None);
             }
         }
 
@@ -251,6 +320,10 @@ namespace Display2DToolsTests
 
                 Host.Key(Keys.Left);
                 Assert.Equal(4.975, Value, 3);
+
+                Host.Down(199, 150);
+                AssertMoveReleasesGraphics(Host, Cursors, typeof(MultiCursorTool), 210, 150, MouseButtons.Left);
+                Host.Up(210, 150);
             }
         }
 
@@ -294,6 +367,8 @@ namespace Display2DToolsTests
 
                 Host.DoubleClick(200, 150);
                 Assert.True(DoubleClicked);
+
+                AssertMoveReleasesGraphics(Host, Zoom, typeof(RollZoomTool), 210, 150, MouseButtons.None);
             }
         }
     }

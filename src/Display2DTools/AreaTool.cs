@@ -125,23 +125,23 @@ namespace Display2DTools
             
             UpDown = Curve.PeaksUp ? FLAGTYPE_UP : FLAGTYPE_DOWN;
 
-            DrawFlag(dc, m_MainLeftPosition, m_ActiveYPos, m_ActiveYPos+m_ActiveHeight, FLAGTYPE_LEFT + UpDown);
-            DrawFlag(dc, m_MainRightPosition, m_ActiveYPos, m_ActiveYPos+m_ActiveHeight, FLAGTYPE_RIGHT + UpDown);
-
             FindInitialLocation(Curve);
-
-            Curve.GetYPosAtXPos(m_BaseLeftPosition.X, ref YPos);
-            m_BaseLeftPosition.Y = YPos;
-            Curve.GetYPosAtXPos(m_BaseRightPosition.X, ref YPos);
-            m_BaseRightPosition.Y = YPos;
 
             Curve.GetXPosAtXValue(m_BaseLeftValue, ref XPos);
             m_BaseLeftPosition.X = XPos;
             Curve.GetXPosAtXValue(m_BaseRightValue, ref XPos);
             m_BaseRightPosition.X = XPos;
 
+            Curve.GetYPosAtXPos(m_BaseLeftPosition.X, ref YPos);
+            m_BaseLeftPosition.Y = YPos;
+            Curve.GetYPosAtXPos(m_BaseRightPosition.X, ref YPos);
+            m_BaseRightPosition.Y = YPos;
+
             Curve.GetXPosAtXValue(m_LeftValue, ref m_MainLeftPosition); 
             Curve.GetXPosAtXValue(m_RightValue, ref m_MainRightPosition);
+
+            DrawFlag(dc, m_MainLeftPosition, m_ActiveYPos, m_ActiveYPos+m_ActiveHeight, FLAGTYPE_LEFT + UpDown);
+            DrawFlag(dc, m_MainRightPosition, m_ActiveYPos, m_ActiveYPos+m_ActiveHeight, FLAGTYPE_RIGHT + UpDown);
 
             bool bLeftOpposite = UpDown == FLAGTYPE_DOWN;
             if (m_BaseLeftPosition.Y - ARROW_HEIGHT < m_ActiveYPos)

@@ -284,6 +284,10 @@ namespace Display2DTools
         public bool MouseMoveEvent(MouseEventArgs e)
         {
             // you can't assume the control had the Graphics object last been used so grab anwew
+            if (this.m_Grafx != null)
+            {
+                this.m_Grafx.Dispose();
+            }
             this.m_Grafx = this.m_HostControl.CreateGraphics();
             if ((this.m_ControlActive == true) && (e.Button == MouseButtons.Left) && this.m_MouseDown)
             {

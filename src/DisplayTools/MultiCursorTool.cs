@@ -1134,6 +1134,10 @@ namespace Display2DTools
             // Handle all the MouseDown Move Events
             if (m_MouseDown)
             {
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 if (m_ControlActive)
                 {

@@ -643,6 +643,7 @@ namespace Display2DTools
                     if(m_RightPosition <= e.X)
                     {
                       m_PointState = PointControlStates.PointInMainRight;
+                      m_XPosRightOffset = m_XPosLeftOffset;
                     }
                     break;
 
@@ -650,6 +651,7 @@ namespace Display2DTools
                     if(m_LeftPosition >= e.X)
                     {
                       m_PointState = PointControlStates.PointInMainLeft;
+                      m_XPosLeftOffset = m_XPosRightOffset;
                     }
                     break;
 

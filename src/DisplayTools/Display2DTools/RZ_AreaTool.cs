@@ -136,18 +136,7 @@ namespace Display2DTools
 
             FlagOrientation = Curve.PeaksUp ? FLAGTYPE_UP : FLAGTYPE_DOWN;
 
-            DrawFlag(dc, m_MainLeftPosition, m_ActiveYPos, (m_ActiveYPos + m_ActiveHeight), FLAGTYPE_LEFT + FlagOrientation);
-            DrawFlag(dc, m_MainRightPosition, m_ActiveYPos, (m_ActiveYPos + m_ActiveHeight), FLAGTYPE_RIGHT + FlagOrientation);
-
-
             FindInitialLocation(Curve);
-
-            int Pos = 0;
-
-            Curve.GetYPosAtXPos(m_BaseLeftPosition.X, ref Pos);
-            m_BaseLeftPosition.Y = Pos;
-            Curve.GetYPosAtXPos(m_BaseRightPosition.X, ref Pos);
-            m_BaseRightPosition.Y = Pos;
 
             int XPos = 0;
 
@@ -157,8 +146,18 @@ namespace Display2DTools
             Curve.GetXPosAtXValue(m_BaseRightValue, ref XPos);
             m_BaseRightPosition.X = XPos;
 
+            int Pos = 0;
+
+            Curve.GetYPosAtXPos(m_BaseLeftPosition.X, ref Pos);
+            m_BaseLeftPosition.Y = Pos;
+            Curve.GetYPosAtXPos(m_BaseRightPosition.X, ref Pos);
+            m_BaseRightPosition.Y = Pos;
+
             Curve.GetXPosAtXValue(m_LeftValue, ref m_MainLeftPosition);
             Curve.GetXPosAtXValue(m_RightValue, ref m_MainRightPosition);
+
+            DrawFlag(dc, m_MainLeftPosition, m_ActiveYPos, (m_ActiveYPos + m_ActiveHeight), FLAGTYPE_LEFT + FlagOrientation);
+            DrawFlag(dc, m_MainRightPosition, m_ActiveYPos, (m_ActiveYPos + m_ActiveHeight), FLAGTYPE_RIGHT + FlagOrientation);
 
 
             //if the curves point down

@@ -975,6 +975,7 @@ namespace Display2DTools
                         double YValue = 0.0;
                         curveControl.GetYValueAtYPos(e.Y - m_ActiveYPos, ref YValue);
                         m_TopList[m_RegionIndex] = YValue;
+                        m_HostControl.Refresh();
                     }
                 }
 

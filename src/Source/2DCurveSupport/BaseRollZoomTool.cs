@@ -462,6 +462,8 @@ namespace Display2DTools
 
     protected bool MouseMoveEventRZ(MouseEventArgs e)
     {
+      if (m_Grafx != null)
+        m_Grafx.Dispose();
       m_Grafx = m_HostControl.CreateGraphics();
       
       if (e.Button == MouseButtons.Left)

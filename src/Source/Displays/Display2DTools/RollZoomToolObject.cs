@@ -585,6 +585,10 @@ namespace Display2DTools
         /// <param name="e">Event arguments that contain the status of the mouse button and the mouse position.</param>
         public bool MouseMoveEvent(MouseEventArgs e)
         {
+            if (m_Grafx != null)
+            {
+                m_Grafx.Dispose();
+            }
             m_Grafx = m_HostControl.CreateGraphics();
             
             if (e.Button == MouseButtons.Left)

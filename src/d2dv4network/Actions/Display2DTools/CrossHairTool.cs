@@ -737,6 +737,10 @@ namespace Display2DTools
         /// <returns>true if success</returns>
         public bool MouseMoveEvent(System.Windows.Forms.MouseEventArgs e)
         {
+            if (m_Grafx != null)
+            {
+                m_Grafx.Dispose();
+            }
             m_Grafx = m_HostControl.CreateGraphics();
             if (m_ControlActive && e.Button == MouseButtons.Left)
             {
