@@ -154,6 +154,13 @@ namespace Display2DToolsTests
                 new AnnotationAdjustNoDisplay().AdjustAnnotationToFitDisplay(g, Data, Info);
                 Assert.NotEqual(0.0, Labels[0].YTextPosition);
                 AssertLaidOut(g, Data, Labels[0], Labels[1]);
+
+                DataVector Moved = new DataVector(TestHost.Line(0, 0.1, 101), TestHost.PeakY, AxisTypes.Volts);
+                AnnotationDataText[] MovedLabels = PeakLabels(Moved);
+                Info.Location = new Point(0, 50);
+                new AnnotationAdjustNoDisplay().AdjustAnnotationToFitDisplay(g, Moved, Info);
+                Assert.Equal(Labels[0].YTextPosition, MovedLabels[0].YTextPosition, 6);
+                Assert.Equal(Labels[1].YTextPosition, MovedLabels[1].YTextPosition, 6);
             }
         }
     }

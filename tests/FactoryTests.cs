@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using DataVectorBaseItems;
 using DataVectorInterfaces;
 using Display2DTools;
 using DisplayBaseItems;
@@ -56,6 +57,14 @@ namespace Display2DToolsTests
             IAnnotationDrawObject Second = Factory.GetAnnotObject(AnnotationTypes.TEXT);
             Assert.IsType<AnnotationAttributeTextControl>(First);
             Assert.NotSame(First, Second);
+
+            AnnotationAttributeText Original = new AnnotationAttributeText { Text = "Original" };
+            First.AnnotationData = Original;
+            IAnnotationDrawObject Pasted;
+            Assert.True(First.CloneTo(out Pasted));
+            ((AnnotationAttributeTextControl)Pasted).AnnotationText = "Pasted";
+            Assert.Equal("Original", Original.Text);
+            Assert.Equal("Pasted", ((AnnotationAttributeText)Pasted.AnnotationData).Text);
         }
 
         [Fact]

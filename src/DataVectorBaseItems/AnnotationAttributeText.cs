@@ -77,5 +77,13 @@ namespace DataVectorBaseItems
         {
             get { return FontPoolSingleton.Instance.GetFontObject(m_FontName, m_FontStyle, m_FontSize); }
         }
+
+        /// <summary>
+        /// A copy of this annotation, of the same type, that can be changed without changing this one.
+        /// </summary>
+        public AnnotationAttributeText Clone()
+        {
+            return (AnnotationAttributeText)MemberwiseClone();
+        }
     }
 }

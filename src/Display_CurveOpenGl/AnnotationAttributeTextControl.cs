@@ -322,7 +322,7 @@ namespace Display2DTools
                 TempObj.Height = this.Height;
                 TempObj.m_BackgroundColor = m_BackgroundColor;
                 TempObj.m_Curve = m_Curve;
-                TempObj.m_AnnotData = m_AnnotData;
+                TempObj.m_AnnotData = m_AnnotData == null ? null : m_AnnotData.Clone();
             }
 
             return true;

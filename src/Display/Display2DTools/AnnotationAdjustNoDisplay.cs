@@ -654,7 +654,7 @@ namespace Display2DTools
                 if (m_PeaksUp == true)
                 {
                     newRect.Y -= 10;  // move up
-                    if (newRect.Y < 0)
+                    if (newRect.Y < m_AdjInfo.Location.Y)
                     {
                         CouldFind = false; // gone too far.
                     }
@@ -695,7 +695,7 @@ namespace Display2DTools
         {
 
             if (((m_PeaksUp == true)
-                 && (proposedStationaryTextRect.Top - (annotationToMove.TextRect.Height + EXTRA_SPACE) >= 0))
+                 && (proposedStationaryTextRect.Top - (annotationToMove.TextRect.Height + EXTRA_SPACE) >= m_AdjInfo.Location.Y))
                 || ((m_PeaksUp == false)
                 && (proposedStationaryTextRect.Bottom + annotationToMove.TextRect.Height + EXTRA_SPACE <= m_AdjInfo.Location.Y + m_AdjInfo.Height)))
             {
@@ -1358,13 +1358,13 @@ namespace Display2DTools
                 YPos = (int)((YValue - BaseSpot) / UnitsPerPixel);
 
                 // skurt!!!
-                if (YPos < m_AdjInfo.Location.Y)
+                if (YPos < 0)
                 {
-                    YPos = m_AdjInfo.Location.Y;
+                    YPos = 0;
                 }
-                if (YPos > m_AdjInfo.Location.Y + m_AdjInfo.Height)
+                if (YPos > m_AdjInfo.Height)
                 {
-                    YPos = m_AdjInfo.Location.Y + m_AdjInfo.Height;
+                    YPos = m_AdjInfo.Height;
                 }
                 Done = true;
             }
