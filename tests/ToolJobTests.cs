@@ -40,23 +40,22 @@ namespace Display2DToolsTests
         }
 
         /// <summary>
-        /// After the curve's scale changes behind the tool's back, one paint of the tool alone on a white picture.
+        /// An area tool set to 3..7 over a base at 4..6, painted once alone after the curve's scale changes behind its
+        /// back to 1..11: its left flag is at x = 3 and its left base arrow on the curve at x = 4.
         /// </summary>
-        private static Bitmap PaintAfterRescale(TestHost Host, IDrawingToolInterface Tool, double Left, double Right)
+        private static void AssertAreaPaintedAtTheNewScale(TestHost Host, IDrawingToolInterface Area)
         {
-            ((ICurveDisplayInterface)Host.SelectedCurve).SetLimits(Left, Right, 10, 0);
+            ((ICurveDisplayInterface)Host.SelectedCurve).SetLimits(1, 11, 10, 0);
             Bitmap Picture = new Bitmap(400, 300);
             using (Graphics g = Graphics.FromImage(Picture))
             {
                 g.Clear(Color.White);
-                Tool.Draw(g);
+                Area.Draw(g);
             }
-            return Picture;
-        }
-
-        private static bool Drawn(Bitmap Picture, IDrawingToolInterface Tool, int X, int Y)
-        {
-            return Picture.GetPixel(X, Y).ToArgb() == Tool.DrawColor.ToArgb();
+            int BaseY = 0;
+            Host.GetYPosAtXPos(120, ref BaseY);
+            Assert.True(Picture.GetPixel(75, 19).ToArgb() == Area.DrawColor.ToArgb(), "the left flag is not at x = 3");
+            Assert.True(Picture.GetPixel(120, BaseY - 10).ToArgb() == Area.DrawColor.ToArgb(), "the left base arrow is not on the curve at x = 4");
         }
 
         [Fact]
@@ -120,11 +119,7 @@ namespace Display2DToolsTests
                 Assert.Equal(new[] { 3.0, 8, 1, 8 }, Complete, new Close());
 
                 Area.SetInitialValues(3, 7, 4, 6);
-                Bitmap Picture = PaintAfterRescale(Host, Area, 1, 11);
-                int BaseY = 0;
-                Host.GetYPosAtXPos(120, ref BaseY);
-                Assert.True(Drawn(Picture, Area, 75, 19), "the left flag is not at x = 3");
-                Assert.True(Drawn(Picture, Area, 120, BaseY - 10), "the left base arrow is not on the curve at x = 4");
+                AssertAreaPaintedAtTheNewScale(Host, Area);
             }
         }
 
@@ -146,11 +141,7 @@ namespace Display2DToolsTests
                 AssertMoveReleasesGraphics(Host, Area, typeof(BaseRollZoomTool), 360, 270, MouseButtons.None);
 
                 Area.SetInitialValues(3, 7, 4, 6);
-                Bitmap Picture = PaintAfterRescale(Host, Area, 1, 11);
-                int BaseY = 0;
-                Host.GetYPosAtXPos(120, ref BaseY);
-                Assert.True(Drawn(Picture, Area, 75, 19), "the left flag is not at x = 3");
-                Assert.True(Drawn(Picture, Area, 120, BaseY - 10), "the left base arrow is not on the curve at x = 4");
+                AssertAreaPaintedAtTheNewScale(Host, Area);
             }
         }
 
