@@ -79,8 +79,7 @@ namespace Display2DTools
                     if (bitmap.GetPixel(i, j) != TransparentColor)
                     {
                         StartTransparentX = i;
-                        int k = i + 1;
-                        k = StartTransparentX;
+                        int k = StartTransparentX;
                         while (k < bitmap.Width)
                         {
                             if (bitmap.GetPixel(k, j) == TransparentColor)

@@ -252,7 +252,6 @@ namespace Display2DTools
                 var C = this.m_HostControl as ICurveControl;
                 if (C != null)
                 {
-                    int Accept = 1;
                     this.m_CursorX1Position = e.X;
                     this.m_CursorY1Position = e.Y;
                     this.m_CursorX2Position = e.X;
@@ -265,15 +264,12 @@ namespace Display2DTools
                     C.GetXValueAtXPos(e.X, ref this.m_CursorXValue2);
                     C.GetYValueAtYPos(e.Y, ref this.m_CursorYValue2);
 
-                    if (Accept != 0)
-                    {
-                        this.m_MouseDown = true;
-                        this.m_HostControl.Refresh();
+                    this.m_MouseDown = true;
+                    this.m_HostControl.Refresh();
 
-                        if (this.OnDrawLineChangeHandler != null)
-                        {
-                            this.OnDrawLineChangeHandler(m_CursorXValue1,m_CursorYValue1,m_CursorXValue2,m_CursorYValue2);
-                        }
+                    if (this.OnDrawLineChangeHandler != null)
+                    {
+                        this.OnDrawLineChangeHandler(m_CursorXValue1,m_CursorYValue1,m_CursorXValue2,m_CursorYValue2);
                     }
                 }
             }

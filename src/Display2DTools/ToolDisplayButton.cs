@@ -63,7 +63,6 @@ namespace Display2DTools
             IDataHolder dh = di.DataHolder;
             if (dh == null)
                 return;
-            Pen pen = new Pen(Color.Black);
 
             if (dh.FileFolder)
                 DisplayStyle = ToolStripItemDisplayStyle.Image;
@@ -163,9 +162,9 @@ namespace Display2DTools
                                 m_CurveDisplay.DataVector = m_DataItem.DataHolder.Data as IDataVector;
                                 if (m_ReverseDisplay)
                                 {
-                                    double dXMin=0.0, dYMin=0.0, dXMax=0.0, dYMax=0.0;
-                                    m_CurveDisplay.GetLimits(ref dXMin, ref dYMin, ref dXMax, ref dYMax);
-                                    m_CurveDisplay.SetXLimits(dYMin, dXMin);
+                                    double dLeft=0.0, dRight=0.0, dTop=0.0, dBottom=0.0;
+                                    m_CurveDisplay.GetLimits(ref dLeft, ref dRight, ref dTop, ref dBottom);
+                                    m_CurveDisplay.SetXLimits(dRight, dLeft);
                                 }
                                 if (m_DataItem.DataHolder.Filename.Length > 0)
                                     this.ToolTipText = m_DataItem.DataHolder.ToolTip + "\r" + m_DataItem.DataHolder.Filename;

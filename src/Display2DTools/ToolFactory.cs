@@ -34,7 +34,7 @@ namespace Display2DTools
         }
         public IDrawingToolInterface GetToolObject(DisplayToolTypes ToolType)
         {
-            IDrawingToolInterface DT = null; ;
+            IDrawingToolInterface DT = null;
             foreach (IDrawingToolInterface dt in m_DisplayPlugins.InterfaceList("IDrawingToolInterface"))
             {
                 if (dt.ToolType == ToolType)
