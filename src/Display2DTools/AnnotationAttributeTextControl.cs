@@ -11,7 +11,7 @@ using DisplayBaseItems;
 namespace Display2DTools
 {
 	// This user control is really a place holder. The special case where a user
-	// control class derives from the IDrawAnnotationObject interface is such that
+	// control class derives from the IAnnotationDrawObject interface is such that
 	// the actual display of the annotation is done through the OnPaint and associated 
 	// events of the display control. Effectively this class controls the display and
 	// passes the display events back to the control
@@ -191,7 +191,6 @@ namespace Display2DTools
                     m_DrawText.TextColor = m_AnnotData.DrawColor;
 
                     m_Pen = new Pen(m_AnnotData.DrawColor);
-                    Brush br = new SolidBrush(m_AnnotData.DrawColor);
 
                     // Set text size for display hit checking
                     Graphics g = this.CreateGraphics();

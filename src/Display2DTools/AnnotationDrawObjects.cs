@@ -101,9 +101,9 @@ namespace Display2DTools
                 if (m_EnableAnnotation)
                 {
                     ShowAnnotation = true;
-                    foreach (DisplayBaseItems.AnnotationDisableItem HideItem in m_AnnotationDisableItems)
+                    foreach (DisplayBaseItems.AnnotationDisableItem DisableItem in m_AnnotationDisableItems)
                     {
-                        ShowAnnotation &= HideItem.EditAnnotationItem(Annot);
+                        ShowAnnotation &= DisableItem.EditAnnotationItem(Annot);
                     }
                 }
                 else
@@ -304,15 +304,15 @@ namespace Display2DTools
             }
             else //this is a normal Mouse Move, check to see if its over one of our objects
             {
-                bool NoObjectClicked = false;
+                bool ObjectClicked = false;
                 foreach (DisplayInterfaces.IAnnotationDrawObject Annot in m_AnnotationList)
                 {
                     bool ShowAnnotation = true;
                     if (m_EnableAnnotation)
                     {
-                        foreach (DisplayBaseItems.AnnotationDisableItem HideItem in m_AnnotationDisableItems)
+                        foreach (DisplayBaseItems.AnnotationDisableItem DisableItem in m_AnnotationDisableItems)
                         {
-                            ShowAnnotation &= HideItem.EditAnnotationItem(Annot);
+                            ShowAnnotation &= DisableItem.EditAnnotationItem(Annot);
                         }
                     }
                     else
@@ -326,7 +326,7 @@ namespace Display2DTools
                             DisplayInterfaces.AnnotationDrawStates ADS = m_AnnotationState;
                             Annot.MouseMoveEvent(e, dc, ref ADS);
                             m_AnnotationState = ADS;
-                            NoObjectClicked = true;
+                            ObjectClicked = true;
                             if (OnChangeContextMenuHandler != null)
                             {
                                 OnChangeContextMenuHandler(Annot.AnnotationContextMenu, true);
@@ -335,7 +335,7 @@ namespace Display2DTools
                         }
                     }
                 }
-                if (!NoObjectClicked)
+                if (!ObjectClicked)
                 {
                     if (OnChangeContextMenuHandler != null)
                     {

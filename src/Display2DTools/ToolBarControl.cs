@@ -276,9 +276,9 @@ namespace Display2DTools
         ClearToolBar();
         if (imageListToolbar != null)
         {
-          for (int width = 0; width < imageListToolbar.Images.Count; width++)
+          for (int ImageIndex = 0; ImageIndex < imageListToolbar.Images.Count; ImageIndex++)
           {
-            AddToolToToolBar((DisplayInterfaces.DisplayToolTypes)width, width);
+            AddToolToToolBar((DisplayInterfaces.DisplayToolTypes)ImageIndex, ImageIndex);
           }
         }
         ResizeToolbar();
