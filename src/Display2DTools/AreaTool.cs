@@ -180,7 +180,6 @@ namespace Display2DTools
             {
             int Vert = ARROW_HEIGHT;
             int XOfs = 2;
-            Point[] Points = new Point[2];
             int Count;
             int UpDownMultiplier;
 
@@ -229,7 +228,6 @@ namespace Display2DTools
             {
             int Direction;
             int XOfs=2;
-            Point[] Points = new Point[2];
             int Count;
             int VertDispl; 
             int Forward=-1;
@@ -258,13 +256,13 @@ namespace Display2DTools
                 }
             else
                 {
-                Forward= GetVertFlagDispl(true); ;
+                Forward= GetVertFlagDispl(true);
                 }
 
             dc.DrawLine(m_DrawPen, XPos, YMin + Forward + VertMultiplier * FLAGDISTANCEFROMBOTTOM, XPos, YMax);
             dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward, XPos + VertDispl+XOfs, YMin + Forward);
 
-            for (Count = 0; Count < 9; Count++)
+            for (Count = 0; Count < FLAG_WIDTH; Count++)
                 {
                 dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward + VertMultiplier * Count, XPos + VertDispl + XOfs, YMin + Forward + VertMultiplier * Count);
                 dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward - VertMultiplier * Count, XPos + VertDispl + XOfs, YMin + Forward - VertMultiplier * Count);
@@ -277,7 +275,7 @@ namespace Display2DTools
                 Direction = -2;
                 VertDispl = FLAG_HEIGHT;
                 dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward, XPos + VertDispl+XOfs, YMin + Forward);
-                for (Count = 0; Count < 9; Count++)
+                for (Count = 0; Count < FLAG_WIDTH; Count++)
                     {
                     dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward + VertMultiplier * Count, XPos + VertDispl + XOfs, YMin + Forward + VertMultiplier * Count);
                     dc.DrawLine(m_DrawPen, XPos + XOfs, YMin + Forward - VertMultiplier * Count, XPos + VertDispl + XOfs, YMin + Forward - VertMultiplier * Count);
@@ -337,7 +335,6 @@ namespace Display2DTools
             if (XBaseStart == XBaseEnd)
                 return true;
 
-            Point[] Points = new Point[2];
             int RealY;
             int YConv = 0; 
             double t;
@@ -368,7 +365,7 @@ namespace Display2DTools
             XStart++; 
             for (int Count = XStart; Count < XEnd; Count++)
                 {
-                RealY = (int)(((double)Count*(double)m) + t);
+                RealY = (int)((Count * m) + t);
                 if (RealY < Top)
                     RealY = Top;
                 if (RealY > Bottom)
@@ -388,7 +385,7 @@ namespace Display2DTools
 
             for (int Count = XStart; Count < XEnd; Count++)
                 {
-                RealY = (int)(((double)Count * (double)m) + t)+2;
+                RealY = (int)((Count * m) + t)+2;
                 if (RealY < Top)
                     RealY = Top;
                 if (RealY > Bottom)
@@ -461,7 +458,7 @@ namespace Display2DTools
         private bool PointInFlag(int XPos, int YPos, int XFlag, int YFlagMin, int YFlagMax, int FlagType)
             {
             bool Ret = false;
-            int Offset, b, c;
+            int Offset, HorzMult, HorzVal;
             bool Found;
             int Width;
             int WidthDispl=0; 
@@ -483,34 +480,34 @@ namespace Display2DTools
             if (Found)
                 {
                 Width = FLAG_HEIGHT - WidthDispl * 2;
-                c = XFlag;
+                HorzVal = XFlag;
                 if ((FlagType & FLAGTYPE_RIGHT) == 0)
-                    b = -1;
+                    HorzMult = -1;
                 else
-                    b = 1;
+                    HorzMult = 1;
 
                 for (Offset = 0; Offset < Width; Offset++)
                     {
-                    if (c == XPos)
+                    if (HorzVal == XPos)
                         {
                         Ret = true;
-                        m_XOffset = XFlag - c;
+                        m_XOffset = XFlag - HorzVal;
                         }
-                    c += b;
+                    HorzVal += HorzMult;
                     }
 
                 if ((FlagType & FLAGTYPE_BOTH) == FLAGTYPE_BOTH)
                     {
-                    b = 1;
-                    c = XFlag;
+                    HorzMult = 1;
+                    HorzVal = XFlag;
                     for (Offset = 0; Offset < Width; Offset++)
                         {
-                        if (c == XPos)
+                        if (HorzVal == XPos)
                             {
                             Ret = true;
-                            m_XOffset = XFlag - c;
+                            m_XOffset = XFlag - HorzVal;
                             }
-                        c += b;
+                        HorzVal += HorzMult;
                         }
                     }
                 }

@@ -195,7 +195,6 @@ namespace Display2DTools
         {
             int ArrowHeight;
             int HorzMult = 2;
-            Point[] Points = new Point[2];
             int Index;
            
 
@@ -244,7 +243,6 @@ namespace Display2DTools
 
             int FlagLength;
             int HorzMult = 2;
-            Point[] Points = new Point[2];
             int Index;
             int VertSign = 1;
             int VertDispl;
@@ -277,7 +275,7 @@ namespace Display2DTools
             }
 
             dc.DrawLine(m_DrawPen,
-                XPos, YMin + VertDispl - VertSign * 10,
+                XPos, YMin + VertDispl + VertSign * FLAGDISTANCEFROMBOTTOM,
                 XPos, YMax);
 
             dc.DrawLine(m_DrawPen,
@@ -343,7 +341,6 @@ namespace Display2DTools
             bool Status = false;
             if (XBaseStart == XBaseEnd) return true;
             
-            Point[] Points = new Point[2];
 
             if (XStart > XEnd)
             {
@@ -412,7 +409,6 @@ namespace Display2DTools
                 if (Index + Arrow.X == XPos)
                 {
                     InLateral = true;
-                    int direction = Math.Abs(Index);
                     break; 
                 }
             }
@@ -925,10 +921,10 @@ namespace Display2DTools
 
                                 if (OnAreaChangedHandler != null)
                                 {
-                                    ICurveDisplayInterface i = Curve.SelectedCurve as ICurveDisplayInterface;
-                                    if (i != null)
+                                    ICurveDisplayInterface CurveOb = Curve.SelectedCurve as ICurveDisplayInterface;
+                                    if (CurveOb != null)
                                     {
-                                        OnAreaChangedHandler(i.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
+                                        OnAreaChangedHandler(CurveOb.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
                                     }
                                 }
                                 this.m_HostControl.Refresh();
@@ -963,10 +959,10 @@ namespace Display2DTools
 
                     if (OnAreaChangeCompleteHandler != null)
                     {
-                        ICurveDisplayInterface i = Curve.SelectedCurve as ICurveDisplayInterface;
-                        if (i != null)
+                        ICurveDisplayInterface CurveOb = Curve.SelectedCurve as ICurveDisplayInterface;
+                        if (CurveOb != null)
                         {
-                            OnAreaChangeCompleteHandler(i.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
+                            OnAreaChangeCompleteHandler(CurveOb.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
                         }
                     }
                 }
@@ -1012,10 +1008,10 @@ namespace Display2DTools
             {
                 if (Curve != null)
                 {
-                    ICurveDisplayInterface i = Curve.SelectedCurve as ICurveDisplayInterface;
-                    if (i != null)
+                    ICurveDisplayInterface CurveOb = Curve.SelectedCurve as ICurveDisplayInterface;
+                    if (CurveOb != null)
                     {
-                        OnAreaChangedHandler(i.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
+                        OnAreaChangedHandler(CurveOb.DataVector, m_LeftValue, m_RightValue, m_BaseLeftValue, m_BaseRightValue);
                     }
                 }
             }
