@@ -344,15 +344,15 @@ namespace Display2DTools
               {
                 if (theCurveDisplayInterface.DataVector != null)
                 {
-                  int Error = 0;
+                  int NumPoints = 0;
                   double StartX = 0;
                   double EndX = 0;
                   theCurveDisplayInterface.GetXValueAtXPos(TempLeft, ref EndX);
                   theCurveDisplayInterface.GetXValueAtXPos(TempRight, ref StartX);
                   VectorTools.StartRegionToEndRegion(
                     theCurveDisplayInterface.DataVector, ref StartX, ref EndX,
-                    ref Error);
-                  if (Error < 3)
+                    ref NumPoints);
+                  if (NumPoints < 3)
                   {
                     UpdateZoomRegion = false;
                   }
@@ -507,8 +507,8 @@ namespace Display2DTools
         {
           ICurveControl theCurveControl = 
               m_HostControl as ICurveControl;
-          int DifX = e.X;
-          int DifY = e.Y;
+          int X = e.X;
+          int Y = e.Y;
           double xRange = 1;
           double yRange = 1;
           double xMove = 0;
@@ -523,17 +523,14 @@ namespace Display2DTools
           }
 
           // See if anything has changed
-          if ((m_LastX != DifX) || (m_LastY != DifY))
+          if ((m_LastX != X) || (m_LastY != Y))
           {
-            m_LastX = DifX;
-            m_LastY = DifY;
+            m_LastX = X;
+            m_LastY = Y;
 
-            int TempX;
-
-            TempX = m_LastX;
-            if (TempX > LocationRZ.X)
+            if (m_LastX > LocationRZ.X)
             {
-              if ((TempX < LocationRZ.X + WidthRZ) &&
+              if ((m_LastX < LocationRZ.X + WidthRZ) &&
                   (m_LastY > m_DrawAreaY) && (m_LastY < m_DrawAreaY + HeightRZ))
               {
                 m_State = ToolStates.Rolling;

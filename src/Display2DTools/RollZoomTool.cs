@@ -304,8 +304,8 @@ namespace Display2DTools
                     {
                         Y = m_CurrentPoint.Y;
                     }
-                    int Width = (int)Math.Abs(m_Anchor.X - m_CurrentPoint.X);
-                    int Height = (int)Math.Abs(m_CurrentPoint.Y - m_Anchor.Y);
+                    int Width = Math.Abs(m_Anchor.X - m_CurrentPoint.X);
+                    int Height = Math.Abs(m_CurrentPoint.Y - m_Anchor.Y);
                     dc.DrawRectangle(m_DrawPen, X, Y, Width, Height);
                 }
             }
