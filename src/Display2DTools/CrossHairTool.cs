@@ -216,9 +216,9 @@ namespace Display2DTools
 
                 string formatString = "F" + m_PointTextDigits.ToString();
 
-                string tekSt = YValue.ToString(formatString);
+                string PointText = YValue.ToString(formatString);
 
-                SizeF sizeOfText = dc.MeasureString(tekSt, m_PointTextFont);
+                SizeF sizeOfText = dc.MeasureString(PointText, m_PointTextFont);
 
                 int xPos = m_CursorXPosition - (int)(sizeOfText.Width);
                 if (xPos < 0)
@@ -235,7 +235,7 @@ namespace Display2DTools
                     YOffset = YOffset - (int)(sizeOfText.Height / 2.0f);
                 }
 
-                dc.DrawString(tekSt, m_PointTextFont, TextBrush, new Point(xPos, YOffset));
+                dc.DrawString(PointText, m_PointTextFont, TextBrush, new Point(xPos, YOffset));
 
                 TextBrush.Dispose();
             }
@@ -744,14 +744,14 @@ namespace Display2DTools
             m_Grafx = m_HostControl.CreateGraphics();
             if (m_ControlActive && e.Button == MouseButtons.Left)
             {
-                int YPositition = e.Y;
+                int YPosition = e.Y;
                 ICurveControl cc = m_HostControl as ICurveControl;
                 if ((cc != null) && (m_CursorXPosition != e.X) && m_MouseDown)
                 {
-                    cc.GetYPosAtXPos(e.X, ref YPositition);
+                    cc.GetYPosAtXPos(e.X, ref YPosition);
                     cc.GetXValueAtXPos(e.X, ref m_CursorXValue);
                     cc.GetYValueAtXPos(e.X, ref m_CursorYValue);
-                    UpdateControl(m_Grafx, e.X, YPositition);
+                    UpdateControl(m_Grafx, e.X, YPosition);
 
                     UpdateClient();
                 }
