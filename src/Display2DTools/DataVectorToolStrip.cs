@@ -32,8 +32,7 @@ namespace Display2DTools
         private List<ToolDisplayItem> m_DataItemList = new List<ToolDisplayItem>();
         private int m_FirstDataVector;
         private bool m_LargeSize = true;
-        private DateTime LastTime = DateTime.Now;
-        private Stopwatch MyStopWatch = new Stopwatch();
+        private Stopwatch m_StopWatch = new Stopwatch();
         private bool m_EnableUpdate = true;
         private bool m_ReverseDisplay;
         private Color m_SelectedColor = Color.Red;
@@ -96,7 +95,7 @@ namespace Display2DTools
             toolTip1.ShowAlways = true;
             toolTip1.SetToolTip(this.hScrollBar, "Tool Tip");
             
-            MyStopWatch.Start();
+            m_StopWatch.Start();
 
             toolStrip1.Paint += new System.Windows.Forms.PaintEventHandler(toolStrip1_Paint);
         }
@@ -140,11 +139,11 @@ namespace Display2DTools
         {
             if (m_AllowHoverUse)
             {
-                ToolDisplayButton TheChanButton = sender as ToolDisplayButton;
+                ToolDisplayButton TheToolDisplayButton = sender as ToolDisplayButton;
 
-                if (TheChanButton != null)
+                if (TheToolDisplayButton != null)
                 {
-                    TheChanButton.HoverOver = true;
+                    TheToolDisplayButton.HoverOver = true;
                     Refresh();
                 }
             }
@@ -159,18 +158,16 @@ namespace Display2DTools
                 bool DoubleClick = false;
 
                 m_MouseDown = true;
-                DateTime TheTime = DateTime.Now;
 
-                MyStopWatch.Stop();
+                m_StopWatch.Stop();
 
-                if (MyStopWatch.ElapsedMilliseconds < 400)
+                if (m_StopWatch.ElapsedMilliseconds < 400)
                 {
                     DoubleClick = true;
                 }
 
-                LastTime = TheTime;
-                MyStopWatch.Reset();
-                MyStopWatch.Start();
+                m_StopWatch.Reset();
+                m_StopWatch.Start();
 
 
 
@@ -425,12 +422,12 @@ namespace Display2DTools
             if (DoDragEvent)
             {
                 int ToolIndex = -1;
-                ToolDisplayButton TheChanButton = sender as ToolDisplayButton;
-                if (TheChanButton != null)
+                ToolDisplayButton TheToolDisplayButton = sender as ToolDisplayButton;
+                if (TheToolDisplayButton != null)
                 {
-                    if (m_DataItemList.Count > 0 && TheChanButton.DisplayedDataHolder != null)
+                    if (m_DataItemList.Count > 0 && TheToolDisplayButton.DisplayedDataHolder != null)
                     {
-                        ToolIndex = m_DataItemList.IndexOf(TheChanButton.DisplayedDataHolder);
+                        ToolIndex = m_DataItemList.IndexOf(TheToolDisplayButton.DisplayedDataHolder);
                     }
                     else
                     {
@@ -508,14 +505,7 @@ namespace Display2DTools
 
                     if (m_Center)
                     {
-                        if (m_ShowSeparatorLines)
-                        {
-                            m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
-                        }
-                        else
-                        {
-                            m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
-                        }
+                        m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
                     }
                     else
                     {
@@ -649,15 +639,7 @@ namespace Display2DTools
 
                 if (m_Center)
                 {
-
-                    if (m_ShowSeparatorLines)
-                    {
-                        m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
-                    }
-                    else
-                    {
-                        m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
-                    }
+                    m_FirstDataVector = SelectedToolIndex - NumberOfButtons / 2;
 
                     if (m_FirstDataVector < 0)
                     {
@@ -703,8 +685,8 @@ namespace Display2DTools
 
                 if (TheDataItem != null && TheDataItem.DataHolder.Data != null)
                 {
-                    string TheStrucString = TheDataItem.DataHolder.ToolTip + "\r" + TheDataItem.DataHolder.Filename;
-                    toolTip1.SetToolTip(this.hScrollBar, TheStrucString);
+                    string TheToolTipString = TheDataItem.DataHolder.ToolTip + "\r" + TheDataItem.DataHolder.Filename;
+                    toolTip1.SetToolTip(this.hScrollBar, TheToolTipString);
                 }
             }
         }
@@ -742,7 +724,7 @@ namespace Display2DTools
                 if (TheItem is ToolDisplayButton)
                 {
                     (TheItem as ToolDisplayButton).Width = toolStrip1.ImageScalingSize.Width;
-                    (TheItem as ToolDisplayButton).Height = toolStrip1.ImageScalingSize.Height; ;
+                    (TheItem as ToolDisplayButton).Height = toolStrip1.ImageScalingSize.Height;
                 }
                 if (TheItem is ToolStripSeparator)
                 {
@@ -929,13 +911,13 @@ namespace Display2DTools
                             UseTickMark = true;
                         }
 
-                        ToolDisplayButton TheChanButton = null;
+                        ToolDisplayButton TheToolDisplayButton = null;
                         foreach (ToolStripItem TheItem in toolStrip1.Items)
                         {
-                            TheChanButton = TheItem as ToolDisplayButton;
-                            if (TheChanButton != null)
+                            TheToolDisplayButton = TheItem as ToolDisplayButton;
+                            if (TheToolDisplayButton != null)
                             {
-                                TheChanButton.UseTickMark = UseTickMark;
+                                TheToolDisplayButton.UseTickMark = UseTickMark;
                             }
                         }
                     }
@@ -946,7 +928,7 @@ namespace Display2DTools
         private void PutDataVectorsInButtons()
         {
             ToolDisplayItem TheDataItem = null;
-            ToolDisplayButton TheChanButton = null;
+            ToolDisplayButton TheToolDisplayButton = null;
 
             if (m_DataItemList.Count > NumberOfButtons)
             {
@@ -970,12 +952,12 @@ namespace Display2DTools
 
             for (int ButtonIndex = 0; ButtonIndex < toolStrip1.Items.Count; ButtonIndex++)
             {
-                TheChanButton = toolStrip1.Items[ButtonIndex] as ToolDisplayButton;
+                TheToolDisplayButton = toolStrip1.Items[ButtonIndex] as ToolDisplayButton;
 
-                if (TheChanButton != null)
+                if (TheToolDisplayButton != null)
                 {
-                    TheChanButton.DisplayedDataHolder = null;
-                    TheChanButton.Checked = false;
+                    TheToolDisplayButton.DisplayedDataHolder = null;
+                    TheToolDisplayButton.Checked = false;
                 }
             }
 
@@ -1001,14 +983,14 @@ namespace Display2DTools
                     {
                         if (TheDataItem.DataHolder.FileFolder)
                         {
-                            TheChanButton = toolStrip1.Items[m_ShowSeparatorLines ? ButtonCounter * 2 : ButtonCounter] as ToolDisplayButton;
-                            if (TheChanButton != null)
+                            TheToolDisplayButton = toolStrip1.Items[m_ShowSeparatorLines ? ButtonCounter * 2 : ButtonCounter] as ToolDisplayButton;
+                            if (TheToolDisplayButton != null)
                             {
-                                TheChanButton.DisplayedDataHolder = TheDataItem;
+                                TheToolDisplayButton.DisplayedDataHolder = TheDataItem;
 
                                 if (TheDataItem.Highlighted)
                                 {
-                                    TheChanButton.Checked = true;
+                                    TheToolDisplayButton.Checked = true;
                                 }
                             }
                             ButtonCounter++;
@@ -1027,20 +1009,20 @@ namespace Display2DTools
                             {
                                 if (m_ShowSeparatorLines)
                                 {
-                                    TheChanButton = toolStrip1.Items[ButtonCounter * 2] as ToolDisplayButton;
+                                    TheToolDisplayButton = toolStrip1.Items[ButtonCounter * 2] as ToolDisplayButton;
                                 }
                                 else
                                 {
-                                    TheChanButton = toolStrip1.Items[ButtonCounter] as ToolDisplayButton;
+                                    TheToolDisplayButton = toolStrip1.Items[ButtonCounter] as ToolDisplayButton;
                                 }
 
-                                if (TheChanButton != null)
+                                if (TheToolDisplayButton != null)
                                 {
-                                    TheChanButton.DisplayedDataHolder = TheDataItem;
+                                    TheToolDisplayButton.DisplayedDataHolder = TheDataItem;
 
                                     if (TheDataItem.Highlighted)
                                     {
-                                        TheChanButton.Checked = true;
+                                        TheToolDisplayButton.Checked = true;
                                     }
                                 }
                                 ButtonCounter++;
@@ -1303,7 +1285,7 @@ namespace Display2DTools
                     if (NumberOfButtons < value)
                     {
                         int ButtonCounter = 0;
-                        ToolDisplayButton TheChanButton = null;
+                        ToolDisplayButton TheToolDisplayButton = null;
                         ToolStripSeparator TheSep = null;
 
                         if (NumberOfButtons > 0)
@@ -1321,24 +1303,24 @@ namespace Display2DTools
                         while (NumberOfButtons < value)
                         {
 
-                            TheChanButton = new ToolDisplayButton();
+                            TheToolDisplayButton = new ToolDisplayButton();
 
-                            TheChanButton.AutoToolTip = true;
-                            TheChanButton.AutoSize = false;
-                            TheChanButton.Dock = DockStyle.None;
-                            TheChanButton.AllowDrop = true;
-                            TheChanButton.ReverseDisplay = m_ReverseDisplay;
-                            TheChanButton.DisplayStyle = ToolStripItemDisplayStyle.Text;
-                            TheChanButton.Size = new Size(toolStrip1.ImageScalingSize.Width, toolStrip1.ImageScalingSize.Height);
-                            TheChanButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-                            TheChanButton.Image = global::Display2DTools.Properties.Resources.filefolder;
-                            TheChanButton.ImageTransparentColor = System.Drawing.Color.Fuchsia;
-                            TheChanButton.TextAlign = ContentAlignment.TopCenter;
-                            TheChanButton.CurveColor = m_SelectedColor;
-                            TheChanButton.UseFadingForSelect = m_UseFadingForSelect;
-                            TheChanButton.AllowCheckUse = m_AllowCheckUse;
-                            TheChanButton.HoverColor = m_HoverColor;
-                            toolStrip1.Items.Add(TheChanButton);
+                            TheToolDisplayButton.AutoToolTip = true;
+                            TheToolDisplayButton.AutoSize = false;
+                            TheToolDisplayButton.Dock = DockStyle.None;
+                            TheToolDisplayButton.AllowDrop = true;
+                            TheToolDisplayButton.ReverseDisplay = m_ReverseDisplay;
+                            TheToolDisplayButton.DisplayStyle = ToolStripItemDisplayStyle.Text;
+                            TheToolDisplayButton.Size = new Size(toolStrip1.ImageScalingSize.Width, toolStrip1.ImageScalingSize.Height);
+                            TheToolDisplayButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+                            TheToolDisplayButton.Image = global::Display2DTools.Properties.Resources.filefolder;
+                            TheToolDisplayButton.ImageTransparentColor = System.Drawing.Color.Fuchsia;
+                            TheToolDisplayButton.TextAlign = ContentAlignment.TopCenter;
+                            TheToolDisplayButton.CurveColor = m_SelectedColor;
+                            TheToolDisplayButton.UseFadingForSelect = m_UseFadingForSelect;
+                            TheToolDisplayButton.AllowCheckUse = m_AllowCheckUse;
+                            TheToolDisplayButton.HoverColor = m_HoverColor;
+                            toolStrip1.Items.Add(TheToolDisplayButton);
 
                             if (NumberOfButtons < value)
                             {
@@ -1352,18 +1334,18 @@ namespace Display2DTools
                                 }
                             }
 
-                            TheChanButton.MouseEnter += new System.EventHandler(toolStripButton_MouseEnter);
-                            TheChanButton.MouseDown += new System.Windows.Forms.MouseEventHandler(toolStripButton_MouseDown);
-                            TheChanButton.MouseUp += new System.Windows.Forms.MouseEventHandler(toolStripButton_MouseUp);
-                            TheChanButton.MouseLeave += new System.EventHandler(toolStripButton_MouseLeave);
-                            TheChanButton.DragEnter += new DragEventHandler(this.toolStripButton_DragEnter);
-                            TheChanButton.DragDrop += new DragEventHandler(this.toolStripButton_DragDrop);
+                            TheToolDisplayButton.MouseEnter += new System.EventHandler(toolStripButton_MouseEnter);
+                            TheToolDisplayButton.MouseDown += new System.Windows.Forms.MouseEventHandler(toolStripButton_MouseDown);
+                            TheToolDisplayButton.MouseUp += new System.Windows.Forms.MouseEventHandler(toolStripButton_MouseUp);
+                            TheToolDisplayButton.MouseLeave += new System.EventHandler(toolStripButton_MouseLeave);
+                            TheToolDisplayButton.DragEnter += new DragEventHandler(this.toolStripButton_DragEnter);
+                            TheToolDisplayButton.DragDrop += new DragEventHandler(this.toolStripButton_DragDrop);
 
-                            TheChanButton.Tag = ButtonCounter;
+                            TheToolDisplayButton.Tag = ButtonCounter;
 
                             if (m_ToolStripType == DataVectorToolStripTypes.ShortcutData)
                             {
-                                TheChanButton.UseTickMark = true;
+                                TheToolDisplayButton.UseTickMark = true;
                             }
                             ButtonCounter++;
                         }
@@ -2015,12 +1997,10 @@ namespace Display2DTools
             {
                 if (m_ViewDataFormat != value)
                 {
-                    int TestChange = value;
-
-                    if (OnBeforeChangeViewDataFormat(TestChange))
+                    if (OnBeforeChangeViewDataFormat(value))
                     {
                         m_ViewDataFormat = value;
-                        OnAfterChangeViewDataFormat(TestChange);
+                        OnAfterChangeViewDataFormat(value);
                     }
                 }
             }
@@ -2046,9 +2026,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeAddItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeAddItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeAddItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2058,9 +2038,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterAddItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterAddItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterAddItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2070,9 +2050,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeAddItems != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeAddItems(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeAddItems(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2082,9 +2062,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterAddItems != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterAddItems(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterAddItems(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2094,9 +2074,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeRemoveItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeRemoveItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeRemoveItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2106,9 +2086,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterRemoveItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterRemoveItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterRemoveItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2118,9 +2098,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeReplaceItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(OldDataItem, NewDataItem);
-                BeforeReplaceItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(OldDataItem, NewDataItem);
+                BeforeReplaceItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2130,9 +2110,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterReplaceItem != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(OldDataItem, NewDataItem);
-                AfterReplaceItem(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(OldDataItem, NewDataItem);
+                AfterReplaceItem(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2142,9 +2122,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeRemoveItems != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeRemoveItems(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeRemoveItems(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2154,9 +2134,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterRemoveItems != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterRemoveItems(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterRemoveItems(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2166,9 +2146,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeSelectionChange != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeSelectionChange(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeSelectionChange(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2178,9 +2158,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterSelectionChange != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterSelectionChange(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterSelectionChange(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2190,9 +2170,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (BeforeChangeViewDataFormat != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                BeforeChangeViewDataFormat(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                BeforeChangeViewDataFormat(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
@@ -2202,9 +2182,9 @@ namespace Display2DTools
             bool OKToContinue = true;
             if (AfterChangeViewDataFormat != null)
             {
-                ChangeEventArgs ExampleChange = new ChangeEventArgs(DataItem);
-                AfterChangeViewDataFormat(this, ExampleChange);
-                OKToContinue = ExampleChange.AllowChange;
+                ChangeEventArgs TheChangeArgs = new ChangeEventArgs(DataItem);
+                AfterChangeViewDataFormat(this, TheChangeArgs);
+                OKToContinue = TheChangeArgs.AllowChange;
             }
             return OKToContinue;
         }
