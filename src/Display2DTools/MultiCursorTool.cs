@@ -804,7 +804,7 @@ namespace Display2DTools
         /// </summary>
         public UserControl HostControl
         {
-            get { return m_HostControl as UserControl; }
+            get { return m_HostControl; }
             set
             {
                 m_HostControl = value;

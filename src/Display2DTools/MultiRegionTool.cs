@@ -984,20 +984,20 @@ namespace Display2DTools
                 if (DoInvalidate == true)
                 {
 
-                    double DXPos0 = 0, DXPos1 = 0;
+                    double XStartValue = 0, XEndValue = 0;
 
                     // Convert back to DataX/Y Values
-                    curveControl.GetXValueAtXPos(XStart, ref DXPos0);
-                    curveControl.GetXValueAtXPos(XEnd, ref DXPos1);
+                    curveControl.GetXValueAtXPos(XStart, ref XStartValue);
+                    curveControl.GetXValueAtXPos(XEnd, ref XEndValue);
 
-                    m_RegionList[m_RegionIndex].XValue1 = DXPos0;
-                    m_RegionList[m_RegionIndex].XValue2 = DXPos1;
+                    m_RegionList[m_RegionIndex].XValue1 = XStartValue;
+                    m_RegionList[m_RegionIndex].XValue2 = XEndValue;
 
                     if (OnRegionMovingHandler != null)
                     {
                         NorleriaUtilities.XXPairObject NewRange = new NorleriaUtilities.XXPairObject();
-                        NewRange.XValue1 = DXPos0;
-                        NewRange.XValue2 = DXPos1;
+                        NewRange.XValue1 = XStartValue;
+                        NewRange.XValue2 = XEndValue;
                         OnRegionMovingHandler(NewRange);
                     }
 

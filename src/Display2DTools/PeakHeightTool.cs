@@ -164,12 +164,11 @@ namespace Display2DTools
 		private bool DrawPeakTool(Graphics dc, ICurveControl Curve)
 		{
 			bool Result = true;
-			Point[] PointArray = new Point[2];
-			int FlagType = (int)FLAGTYPE_UP;
+			int FlagType = FLAGTYPE_UP;
 
 			if(null != Curve)
 			{
-				FlagType = (Curve.PeaksUp) ? (int)FLAGTYPE_UP : (int)FLAGTYPE_DOWN;
+				FlagType = (Curve.PeaksUp) ? FLAGTYPE_UP : FLAGTYPE_DOWN;
 			}
 
 			int YPos = 0;
@@ -179,8 +178,8 @@ namespace Display2DTools
 			Curve.GetYPosAtXPos(m_BaseRightPosition.X, ref YPos);
 			m_BaseRightPosition.Y = YPos;
 
-			bool PointUp = (FlagType == (int)FLAGTYPE_DOWN) ? true : false;
-			bool RPointUp = (FlagType == (int)FLAGTYPE_DOWN) ? true : false;
+			bool PointUp = (FlagType == FLAGTYPE_DOWN);
+			bool RPointUp = (FlagType == FLAGTYPE_DOWN);
 
 			if(m_BaseLeftPosition.Y - FLAG_HEIGHT < m_ActiveYPos)
 			{
@@ -224,7 +223,6 @@ namespace Display2DTools
 		private bool DrawArrow(Graphics dc, int XPos, int YPos, bool PointUp, out int YTop, out int YBottom)
 		{
 			bool Result = true;
-			Point[] PointArray = new Point[2];
 			int Height;
 			int YAdd = 2;
 			int i, Sign;
@@ -269,7 +267,6 @@ namespace Display2DTools
 		{
 			int XRowSize;
 			int XAdd = 2;
-			Point[] PointArray = new Point[2];
 			int i, YSign, Sign;
 			if((FlagType & FLAGTYPE_RIGHT) == 0)
 			{
@@ -300,7 +297,7 @@ namespace Display2DTools
 			}
 
 			// Vertical line from the well to the min curve value
-			dc.DrawLine(m_DrawPen, XPos, YMin + Disp - YSign*10, XPos, YMax);
+			dc.DrawLine(m_DrawPen, XPos, YMin + Disp + YSign*FLAGDISTANCEFROMBOTTOM, XPos, YMax);
 
 			//The top of the flag
 			dc.DrawLine(m_DrawPen, XPos + XAdd, YMin + Disp, XPos + XRowSize + XAdd, YMin + Disp);
@@ -348,14 +345,13 @@ namespace Display2DTools
 		{
 			bool bInArrow = false;
 			bool bInX = false;
-			int i, XDiff;
+			int i;
 			//Check if the X distance is in
 			for(i = -ARROW_HALFWIDTH; i <= ARROW_HALFWIDTH; i ++)
 			{
 				if(i + Arrow.X == XPos)
 				{
 					bInX = true;
-					XDiff = Math.Abs(i);
 					break;
 				}
 			}
@@ -379,7 +375,7 @@ namespace Display2DTools
 			int RowLen;
 			int YCurrent;
 			bMatched = false;
-			if((FlagType & (int)FLAGTYPE_UP) != 0)
+			if((FlagType & FLAGTYPE_UP) != 0)
 			{
 				YCurrent = YFlagMin + GetVertFlagDispl(true);
 			}
@@ -402,7 +398,7 @@ namespace Display2DTools
 				RowLen = FLAG_HEIGHT - (MinLen*2);
 				//Now the X line
 				j = XFlag;
-				if((FlagType & (int)FLAGTYPE_RIGHT) == 0)
+				if((FlagType & FLAGTYPE_RIGHT) == 0)
 				{
 					XAdd = -1;
 				}
@@ -420,7 +416,7 @@ namespace Display2DTools
 					j += XAdd;
 				}
 
-				if((FlagType & (int)FLAGTYPE_BOTH) == (int)FLAGTYPE_BOTH)
+				if((FlagType & FLAGTYPE_BOTH) == FLAGTYPE_BOTH)
 				{
 					XAdd = -1;
 					j = XFlag;
@@ -460,7 +456,7 @@ namespace Display2DTools
 			{
 				bPeaksUp = Curve.PeaksUp;
 			}
-			FlagType = (bPeaksUp) ? (int)FLAGTYPE_UP : (int)FLAGTYPE_DOWN;
+			FlagType = (bPeaksUp) ? FLAGTYPE_UP : FLAGTYPE_DOWN;
 
 			//We use the saved points since they've already been drawn
 			if(PointInArrow(XPos, YPos, m_BaseLeftPosition, m_BaseLeftTop, m_BaseLeftBottom))
