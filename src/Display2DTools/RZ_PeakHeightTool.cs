@@ -299,7 +299,7 @@ namespace Display2DTools
 			bool Inside = false;
 			bool AtVert = false;
 			int I;
-			int FlagHalfWidth;
+			int HorzVal;
 			int YDisplace;
 			int YPositions = 0;
 
@@ -323,37 +323,37 @@ namespace Display2DTools
 			if (AtVert)
 			{
 				YPositions = FLAG_HEIGHT-YPositions*2;
-				FlagHalfWidth = XFlag;
-				int NextHalfWidth;
+				HorzVal = XFlag;
+				int HorzMult;
 
 				if ((FlagType & FLAGTYPE_RIGHT) == 0)
 				{
-					NextHalfWidth = -1;
+					HorzMult = -1;
 				}
 				else
 				{
-					NextHalfWidth = 1;
+					HorzMult = 1;
 				}
 				for (I=0; I<YPositions; I++)
 				{
-					if (FlagHalfWidth == XPos)
+					if (HorzVal == XPos)
 					{
 						Inside = true;
 					}
-					FlagHalfWidth += NextHalfWidth;		
+					HorzVal += HorzMult;		
 				}
 				//---- Allow both types to be allowed in the tool ----
 				if ((FlagType & FLAGTYPE_BOTH) == FLAGTYPE_BOTH)
 				{
-					NextHalfWidth = -1;
-					FlagHalfWidth = XFlag;
+					HorzMult = -1;
+					HorzVal = XFlag;
 					for (I=0; I<YPositions; I++)
 					{
-						if (FlagHalfWidth == XPos)
+						if (HorzVal == XPos)
 						{
 							Inside = true;
 						}
-						FlagHalfWidth += NextHalfWidth;		
+						HorzVal += HorzMult;		
 					}
 				}
 			}

@@ -257,24 +257,24 @@ namespace Display2DTools
 			bool bResult = false;
 			bool bOK = false;
 
-			int i, j, k;
+			int i, iHorzVal, iVertFlag;
 			int iWidth = 0;
 
 			bOK = false;
 
-			// Test first if value is in line of i, j, k values
+			// Test first if value is in line of the flag
 			if ((FlagType & FLAGTYPE_UP) != 0)
 			{
-				k = YFlagMin + GetVertFlagDispl(true);
+				iVertFlag = YFlagMin + GetVertFlagDispl(true);
 			}
 			else
 			{
-				k = YFlagMax + GetVertFlagDispl(false);
+				iVertFlag = YFlagMax + GetVertFlagDispl(false);
 			}
 
 			for (i = -FLAG_WIDTH; i <= FLAG_WIDTH; i++)
 			{
-				if (i + k + m_ActiveYPos == YPos)
+				if (i + iVertFlag + m_ActiveYPos == YPos)
 				{
 					bOK = true;
 					iWidth = System.Math.Abs(i);
@@ -282,8 +282,8 @@ namespace Display2DTools
 			}
 			if (bOK)
 			{
-				int iFlagWidth = 19 - iWidth * 2;
-				j = XFlag;
+				int iFlagWidth = FLAG_HEIGHT - iWidth * 2;
+				iHorzVal = XFlag;
 				int iDir;
 				if ((FlagType & FLAGTYPE_RIGHT) == 0)
 				{
@@ -296,19 +296,19 @@ namespace Display2DTools
 
 				for (i = 0; i < iFlagWidth; i++)
 				{
-					if (j == XPos)
+					if (iHorzVal == XPos)
 						bResult = true;
-					j += iDir;
+					iHorzVal += iDir;
 				}
 				if ((FlagType & FLAGTYPE_BOTH) == FLAGTYPE_BOTH)
 				{
 					iDir = 1;
-					j = XFlag;
+					iHorzVal = XFlag;
 					for (i = 0; i < iFlagWidth; i++)
 					{
-						if (j == XPos)
+						if (iHorzVal == XPos)
 							bResult = true;
-						j += iDir;
+						iHorzVal += iDir;
 					}
 				}
 			}
