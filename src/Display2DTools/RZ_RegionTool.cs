@@ -145,31 +145,30 @@ namespace Display2DTools
     private bool DrawFlag(Graphics dc, int XPos, int FlagOffset, int YMin, int YMax, int FlagType, int vertDir)
     {
       int length;
-      int num;
-      Point[] points = new Point[2];
+      int HorzMult;
       int i;
-      int XFlag;
+      int HorzAdjust;
       int vertDispl;
 
       if((FlagType & FLAGTYPE_RIGHT) == 0)
       {
-        num = -1;
-        XFlag = 2;
+        HorzMult = -1;
+        HorzAdjust = 2;
         length = -FLAG_HEIGHT;
       }
       else
       {
-        num = 1;
-        XFlag = -2;
+        HorzMult = 1;
+        HorzAdjust = -2;
         length = +FLAG_HEIGHT;
       }
-      int hDir = 1;
+      int VertSign = 1;
       if ((FlagType & FLAGTYPE_DOWN) != 0)
       {
         int Temp = YMin;
         YMin = YMax;
         YMax = Temp;
-        hDir = -1;
+        VertSign = -1;
         vertDispl = GetVertFlagDispl(false);
       }
       else
@@ -177,7 +176,7 @@ namespace Display2DTools
         vertDispl = GetVertFlagDispl(true);
       }
 
-      dc.DrawLine(m_DrawPen, XPos, YMin + vertDispl - (hDir*10), XPos, YMax);
+      dc.DrawLine(m_DrawPen, XPos, YMin + vertDispl + (VertSign*FLAGDISTANCEFROMBOTTOM), XPos, YMax);
       if((FlagType & FLAGTYPE_RIGHT) == 0)
       {
         XPos += FlagOffset;
@@ -188,12 +187,12 @@ namespace Display2DTools
       }
 
 
-      dc.DrawLine(m_DrawPen, XPos + num, YMin + vertDispl, XPos + length + num, YMin + vertDispl);
+      dc.DrawLine(m_DrawPen, XPos + HorzMult, YMin + vertDispl, XPos + length + HorzMult, YMin + vertDispl);
       for(i = 0; i < FLAG_WIDTH; i++)
       {
-        dc.DrawLine(m_DrawPen, XPos + num, YMin + vertDispl + hDir*i, XPos + length + num, YMin + vertDispl + hDir*i);
-        dc.DrawLine(m_DrawPen, XPos + num, YMin + vertDispl - hDir*i, XPos + length + num, YMin + vertDispl - hDir*i);
-        length += XFlag;
+        dc.DrawLine(m_DrawPen, XPos + HorzMult, YMin + vertDispl + VertSign*i, XPos + length + HorzMult, YMin + vertDispl + VertSign*i);
+        dc.DrawLine(m_DrawPen, XPos + HorzMult, YMin + vertDispl - VertSign*i, XPos + length + HorzMult, YMin + vertDispl - VertSign*i);
+        length += HorzAdjust;
       }
       return true;
     } //End of method DrawFlag
@@ -208,7 +207,6 @@ namespace Display2DTools
     private bool FillRegionBetween(Graphics dc, int XStart, int XEnd, int Top, int Bottom)
     {
       bool bRetValue = false;
-      Point[] points = new Point[2];
 
 
       if(XStart > XEnd)
@@ -220,12 +218,7 @@ namespace Display2DTools
       }
       XStart++;
 
-      int YTop = Top;
-      int YBottom = Bottom;
-      int YTemp = YBottom;
-      YBottom = YTop;
-      YTop = YTemp;
-      dc.FillRectangle(m_FillBrush, XStart, YBottom, XEnd - XStart, YTop - YBottom);
+      dc.FillRectangle(m_FillBrush, XStart, Top, XEnd - XStart, Bottom - Top);
 
       return bRetValue;
     } //End of method FillRegionBetween
@@ -236,7 +229,7 @@ namespace Display2DTools
       bool bFound = false;
       int i;
 
-      int num, length, XCheck;
+      int HorzMult, length, XCheck;
       int YFlagBase, YFlagDisplacement, Shrink = 0;
 
 
@@ -265,11 +258,11 @@ namespace Display2DTools
         XCheck = XFlag;
         if((FlagType & FLAGTYPE_RIGHT) == 0)
         {
-          num = -1;
+          HorzMult = -1;
         }
         else
         {
-          num = 1;
+          HorzMult = 1;
         }
         for(i = 0; i < length; i++)
         {
@@ -277,11 +270,11 @@ namespace Display2DTools
           {
             bRetValue = true;
           }
-          XCheck += num;
+          XCheck += HorzMult;
         }
         if((FlagType & FLAGTYPE_BOTH) == FLAGTYPE_BOTH)
         {
-          num = 1;
+          HorzMult = 1;
           XCheck = XFlag;
           for(i = 0; i < length; i++)
           {
@@ -289,7 +282,7 @@ namespace Display2DTools
             {
               bRetValue = true;
             }
-            XCheck += num;
+            XCheck += HorzMult;
           }
         }
       }
@@ -540,8 +533,7 @@ namespace Display2DTools
     /// <returns>Always true.</returns>
     public bool IsPointInTool(int X, int Y)
     {
-      bool point_in = true;
-      return point_in;
+      return true;
     } //End of method IsPointInTool
 
 
