@@ -628,7 +628,6 @@ namespace Display2DTools
                 || m_NumXDigits > 10)
             {
                 double TickValue = Math.Abs(Value);
-                TextString = "";
 
                 if (TickValue > 99999)
                 {
@@ -1016,7 +1015,7 @@ namespace Display2DTools
 
         private void timerButton_Tick(object sender, EventArgs e)
         {
-            double	yLeft = 0;
+            double	yChange = 0;
             bool	doY_Update = false;
 
             this.m_NumTicksSinceTimer++;
@@ -1096,15 +1095,15 @@ namespace Display2DTools
                     break;
 
                 case ControlSelectionList.YZoomInButton:
-                    yLeft = (m_DisplayTop - m_DisplayBottom) * 0.01;
-                    m_DisplayTop += yLeft;
+                    yChange = (m_DisplayTop - m_DisplayBottom) * 0.01;
+                    m_DisplayTop += yChange;
                     UpdateDisplayYLimits();
                     doY_Update = true;
                     break;
 
                 case ControlSelectionList.YZoomOutButton:
-                    yLeft = (m_DisplayTop - m_DisplayBottom) * 0.01;
-                    m_DisplayTop -= yLeft;
+                    yChange = (m_DisplayTop - m_DisplayBottom) * 0.01;
+                    m_DisplayTop -= yChange;
                     UpdateDisplayYLimits();
                     doY_Update = true;
                     break;
@@ -1115,9 +1114,9 @@ namespace Display2DTools
 
         private void DataVector_OnEndDataVectorChangeHandler( IDataVector DataVector, object ChangeInfo )
         {
-            double top = 0;
-            double bottom = 0;
-            this.m_Curve.GetFullLimits(ref top, ref bottom, ref m_FullTop, ref m_FullBottom);
+            double DummyLeft = 0;
+            double DummyRight = 0;
+            this.m_Curve.GetFullLimits(ref DummyLeft, ref DummyRight, ref m_FullTop, ref m_FullBottom);
             this.ValidateRange(DataVector, ref this.m_FullTop, ref this.m_FullBottom);
             this.m_Curve.SetLimits(this.m_CurveLeft, this.m_CurveRight, this.m_FullTop, this.m_FullBottom);
         }
