@@ -83,6 +83,8 @@ namespace Display2DToolsTests
                 Assert.Equal(new[] { false, false }, Painted(Layer, Color.Red, Color.Blue));
                 Layer.ShowOrHideAnnotation(AnnotationTypes.TEXT, 1, true);
                 Assert.Equal(new[] { true, false }, Painted(Layer, Color.Red, Color.Blue));
+                Layer.ShowOrHideAnnotation(AnnotationTypes.TEXT, false);
+                Assert.Equal(new[] { false, false }, Painted(Layer, Color.Red, Color.Blue));
             }
         }
 

@@ -634,7 +634,7 @@ namespace Display2DTools
                                                   ref newRect))
                     {
                         GetXValueAtXPos(newRect.Left, out newXValue);
-                        GetYValueAtYPos(newRect.Top - m_AdjInfo.Location.Y, out newYValue);
+                        GetYValueAtYPos(newRect.Bottom - m_AdjInfo.Location.Y, out newYValue);
                         return true;
                     }
                 }
@@ -1082,7 +1082,7 @@ namespace Display2DTools
                             if (XOverlap != 0)
                             {
                                 CurrentAnnotation.TextRect.X += XOverlap;
-                                GetXValueAtXPos(CurrentAnnotation.TextRect.Left + CurrentAnnotation.TextWidth / 2,
+                                GetXValueAtXPos(CurrentAnnotation.TextRect.Left,
                                                 out CurrentAnnotation.XText);
                             }
                         }

@@ -113,6 +113,8 @@ namespace Display2DTools
             set
             {
                 m_BackgroundColor = value;
+                m_ErasePen.Dispose();
+                m_EraseBrush.Dispose();
                 m_ErasePen = new Pen(m_BackgroundColor);
                 m_EraseBrush = new SolidBrush(m_BackgroundColor);
             }
@@ -190,6 +192,7 @@ namespace Display2DTools
                     m_DrawText.Text = m_AnnotData.Text;
                     m_DrawText.TextColor = m_AnnotData.DrawColor;
 
+                    m_Pen.Dispose();
                     m_Pen = new Pen(m_AnnotData.DrawColor);
 
                     // Set text size for display hit checking
@@ -426,6 +429,7 @@ namespace Display2DTools
             if (OldRegion != null)
             {
                 dc.Clip = OldRegion;
+                OldRegion.Dispose();
             }
         }
 

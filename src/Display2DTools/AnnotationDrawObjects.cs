@@ -595,7 +595,7 @@ namespace Display2DTools
             //find the hide item
             foreach (DisplayBaseItems.AnnotationHideItem HideItem in m_AnnotationHideItems)
             {
-                if (HideItem.AnnotationType == AnnotationType)
+                if (HideItem.AnnotationType == AnnotationType && HideItem.StyleClass == -1)
                 {
                     HideToClear = HideItem;
                     break;
@@ -669,7 +669,7 @@ namespace Display2DTools
             //find the disable item
             foreach (DisplayBaseItems.AnnotationDisableItem DisableItem in m_AnnotationDisableItems)
             {
-                if (DisableItem.AnnotationType == AnnotationType)
+                if (DisableItem.AnnotationType == AnnotationType && DisableItem.StyleClass == -1)
                 {
                     DisableToClear = DisableItem;
                     break;
