@@ -586,6 +586,8 @@ namespace Display2DTools
             set
                 {
                 m_ControlActive = value;
+                if (m_Grafx != null)
+                    m_Grafx.Dispose();
                 m_Grafx = m_HostControl.CreateGraphics();
                 if (m_ControlActive)
                     Draw(m_Grafx);
@@ -663,7 +665,11 @@ namespace Display2DTools
                 {
                 m_HostControl = value;
                 if (m_HostControl != null)
+                    {
+                    if (m_Grafx != null)
+                        m_Grafx.Dispose();
                     m_Grafx = m_HostControl.CreateGraphics();
+                    }
                 }
             get
                 {
@@ -805,6 +811,8 @@ namespace Display2DTools
                 if (e.Button == System.Windows.Forms.MouseButtons.Left)
                     if (e.X < this.Width && e.X > 0)
                         {
+                        if (m_Grafx != null)
+                            m_Grafx.Dispose();
                         m_Grafx = m_HostControl.CreateGraphics();
                         Curve = m_HostControl as ICurveControl;
                         if (Curve != null)

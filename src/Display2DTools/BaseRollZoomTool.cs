@@ -183,6 +183,8 @@ namespace Display2DTools
 
         if (!m_ControlActive)
         {
+          if (m_Grafx != null)
+            m_Grafx.Dispose();
           m_Grafx = m_HostControl.CreateGraphics();
           EraseRZ(m_Grafx);
         }
@@ -238,6 +240,8 @@ namespace Display2DTools
 
         if (m_HostControl != null)
         {
+          if (m_Grafx != null)
+            m_Grafx.Dispose();
           m_Grafx = m_HostControl.CreateGraphics();
         }
       }
@@ -315,6 +319,8 @@ namespace Display2DTools
 
       if (m_ControlActive)
       {
+        if (m_Grafx != null)
+          m_Grafx.Dispose();
         m_Grafx = m_HostControl.CreateGraphics();
 
         if (e.Button == MouseButtons.Left)
@@ -639,6 +645,8 @@ namespace Display2DTools
 
     protected bool MouseUpEventRZ(MouseEventArgs e)
     {
+      if (m_Grafx != null)
+        m_Grafx.Dispose();
       m_Grafx = m_HostControl.CreateGraphics();
       
       if (e.Button == MouseButtons.Left)

@@ -83,6 +83,10 @@ namespace Display2DTools
             bool success = false;
             if ((m_HostControl != null) && (m_ControlActive == true))
             {
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 ICurveControl cc = m_HostControl as ICurveControl;
                 if ((m_Grafx != null) && (cc != null))
@@ -419,6 +423,10 @@ namespace Display2DTools
                 {
                     if (m_HostControl != null)
                     {
+                        if (m_Grafx != null)
+                        {
+                            m_Grafx.Dispose();
+                        }
                         m_Grafx = m_HostControl.CreateGraphics();
                     }
                     Erase(m_Grafx);
@@ -507,6 +515,10 @@ namespace Display2DTools
                 m_HostControl = value;
                 if (m_HostControl != null)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
             }
@@ -665,6 +677,10 @@ namespace Display2DTools
                 }
                 EventUsed = true;
 
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 ICurveControl cc = m_HostControl as ICurveControl;
                 if (cc != null)
@@ -712,6 +728,10 @@ namespace Display2DTools
         {
             if ((m_ControlActive) && (e.Button == MouseButtons.Left))
             {
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 int YPosition = e.Y;
                 ICurveControl cc = m_HostControl as ICurveControl;

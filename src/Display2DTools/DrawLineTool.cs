@@ -57,6 +57,10 @@ namespace Display2DTools
                 m_ControlActive = value;
                 if (!m_ControlActive)
                 {
+                    if (this.m_Grafx != null)
+                    {
+                        this.m_Grafx.Dispose();
+                    }
                     this.m_Grafx = this.m_HostControl.CreateGraphics();
                     this.Erase(this.m_Grafx);
                 }
@@ -140,6 +144,10 @@ namespace Display2DTools
                 m_HostControl = value;
                 if (m_HostControl != null)
                 {
+                    if (this.m_Grafx != null)
+                    {
+                        this.m_Grafx.Dispose();
+                    }
                     this.m_Grafx = this.m_HostControl.CreateGraphics();
                 }
             }
@@ -247,6 +255,10 @@ namespace Display2DTools
             if ((this.m_ControlActive == true) && (e.Button == MouseButtons.Left))
             {
                 this.m_ValidPoints = true;
+                if (this.m_Grafx != null)
+                {
+                    this.m_Grafx.Dispose();
+                }
                 this.m_Grafx = this.m_HostControl.CreateGraphics();
 
                 var C = this.m_HostControl as ICurveControl;

@@ -651,6 +651,10 @@ namespace Display2DTools
 
                 if (!m_ControlActive)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
             }
@@ -811,6 +815,10 @@ namespace Display2DTools
 
                 if (m_HostControl != null)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
             }
@@ -1031,6 +1039,10 @@ namespace Display2DTools
 
                             EventUsed = true;
 
+                            if (m_Grafx != null)
+                            {
+                                m_Grafx.Dispose();
+                            }
                             m_Grafx = m_HostControl.CreateGraphics();
 
                             //----- Determine the position of the cursor
@@ -1088,6 +1100,10 @@ namespace Display2DTools
                         if (GetPointInTool(e.X, e.Y, out m_CurrentIndex))
                         {
                             m_MouseDown = true;
+                            if (m_Grafx != null)
+                            {
+                                m_Grafx.Dispose();
+                            }
                             m_Grafx = m_HostControl.CreateGraphics();
 
                             double Value = 0;
@@ -1250,6 +1266,10 @@ namespace Display2DTools
                                         }
                                     }
 
+                                    if (m_Grafx != null)
+                                    {
+                                        m_Grafx.Dispose();
+                                    }
                                     m_Grafx = m_HostControl.CreateGraphics();
 
                                     double Value = 0;

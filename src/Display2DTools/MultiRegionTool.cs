@@ -610,6 +610,10 @@ namespace Display2DTools
                 m_ControlActive = value;
                 if (m_ControlActive == false)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                     this.Erase(m_Grafx);
                 }
@@ -690,6 +694,10 @@ namespace Display2DTools
                 m_HostControl = value;
                 if (m_HostControl != null)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
 
@@ -837,6 +845,10 @@ namespace Display2DTools
             if (curveControl != null)
             {
                 curveControl.GetDrawArea(ref m_ActiveXPos, ref m_ActiveYPos, ref m_ActiveWidth, ref m_ActiveHeight);
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 if (IsMouseInARegion(e.X, e.Y, out m_InCenter, out m_LeftBar, out m_RightBar, out m_LevelBar, out m_TopBar, out m_RegionIndex))
                 {

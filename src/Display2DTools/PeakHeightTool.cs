@@ -508,6 +508,10 @@ namespace Display2DTools
 				m_ControlActive = value;
 				if(!m_ControlActive)
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics();
 					this.Erase(m_Grafx);
 				}
@@ -602,6 +606,10 @@ namespace Display2DTools
 				m_HostControl = value;
 				if(null != m_HostControl)
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics();
 				}
 			}
@@ -738,6 +746,10 @@ namespace Display2DTools
 			{
 				if(e.X < this.Width && e.X > 0)
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics();
 					ICurveControl Curve = m_HostControl as ICurveControl;
 					if(null != Curve)

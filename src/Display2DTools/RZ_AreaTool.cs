@@ -585,6 +585,10 @@ namespace Display2DTools
             set
             {
                 m_ControlActive = value;
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 if (!m_ControlActive)
                 {
@@ -680,6 +684,10 @@ namespace Display2DTools
 
                 if (m_HostControl != null)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
                 HostControlRZ = value;
@@ -829,6 +837,10 @@ namespace Display2DTools
                             m_XPosLeftOffset = e.X - m_MainLeftPosition;
                             m_XPosRightOffset = e.X - m_MainRightPosition;
                             m_LastXPos = e.X;
+                            if (m_Grafx != null)
+                            {
+                                m_Grafx.Dispose();
+                            }
                             m_Grafx = m_HostControl.CreateGraphics();
                             ICurveControl Curve = this.m_HostControl as ICurveControl;
                             if (Curve != null)

@@ -420,6 +420,10 @@ namespace Display2DTools
 				m_ControlActive = value;
 				if (!m_ControlActive )
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics ();
 					Erase(m_Grafx);
 				}
@@ -494,7 +498,13 @@ namespace Display2DTools
 			{
 				m_HostControl = value;
 				if (m_HostControl != null)
+				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics ();
+				}
 
 				HostControlRZ = value;
 			}
@@ -603,6 +613,10 @@ namespace Display2DTools
 				{
 					if ( (e.X > Location.X) && (e.Button == MouseButtons.Left))
 					{						
+						if (m_Grafx != null)
+						{
+							m_Grafx.Dispose();
+						}
 						m_Grafx = m_HostControl.CreateGraphics ();
 						ICurveControl Curve = m_HostControl as ICurveControl;
 						if (Curve != null)

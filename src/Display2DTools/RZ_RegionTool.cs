@@ -360,6 +360,10 @@ namespace Display2DTools
         m_ControlActive = value;
         if (!m_ControlActive)
         {
+          if (m_Grafx != null)
+          {
+              m_Grafx.Dispose();
+          }
           m_Grafx = m_HostControl.CreateGraphics();
           Erase(m_Grafx);
         }
@@ -458,6 +462,10 @@ namespace Display2DTools
         m_HostControl = value;
         if(m_HostControl != null)
         {
+          if (m_Grafx != null)
+          {
+              m_Grafx.Dispose();
+          }
           m_Grafx = m_HostControl.CreateGraphics();
         }
         HostControlRZ = value;
@@ -580,6 +588,10 @@ namespace Display2DTools
               m_XPosLeftOffset = e.X - m_LeftPosition;
               m_XPosRightOffset = e.X - m_RightPosition;
               m_LastXPos = e.X;
+              if (m_Grafx != null)
+              {
+                  m_Grafx.Dispose();
+              }
               m_Grafx = m_HostControl.CreateGraphics();
               int XPos = this.Location.X;
               m_ActiveYPos = this.Location.Y;

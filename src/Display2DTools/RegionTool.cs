@@ -375,6 +375,10 @@ namespace Display2DTools
 
 				if (!m_ControlActive)
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics();
 					Erase(m_Grafx);
 				}
@@ -442,6 +446,10 @@ namespace Display2DTools
 
 				if (m_HostControl != null)
 				{
+					if (m_Grafx != null)
+					{
+						m_Grafx.Dispose();
+					}
 					m_Grafx = m_HostControl.CreateGraphics();
 				}
 			}
@@ -516,6 +524,10 @@ namespace Display2DTools
 		{
 			if (m_ControlActive && e.Button == MouseButtons.Left && e.X < Width && e.X > 0)
 			{
+				if (m_Grafx != null)
+				{
+					m_Grafx.Dispose();
+				}
 				m_Grafx = m_HostControl.CreateGraphics();
 
 				int left = Location.X;
@@ -601,6 +613,10 @@ namespace Display2DTools
 		{
 			if (m_ControlActive && e.Button == MouseButtons.Left)
 			{
+				if (m_Grafx != null)
+				{
+					m_Grafx.Dispose();
+				}
 				m_Grafx = m_HostControl.CreateGraphics();
 
 				switch (m_PointState)

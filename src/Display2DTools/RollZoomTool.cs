@@ -245,6 +245,10 @@ namespace Display2DTools
                 m_ControlActive = value;
                 if (!m_ControlActive)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                     Erase(m_Grafx);
                 }
@@ -334,6 +338,10 @@ namespace Display2DTools
                 m_HostControl = value;
                 if (m_HostControl != null)
                 {
+                    if (m_Grafx != null)
+                    {
+                        m_Grafx.Dispose();
+                    }
                     m_Grafx = m_HostControl.CreateGraphics();
                 }
             }
@@ -453,6 +461,10 @@ namespace Display2DTools
             bool RetVal = true;
             if (m_ControlActive)
             {
+                if (m_Grafx != null)
+                {
+                    m_Grafx.Dispose();
+                }
                 m_Grafx = m_HostControl.CreateGraphics();
                 if (e.Button == MouseButtons.Left)
                 {
@@ -748,6 +760,10 @@ namespace Display2DTools
         /// <param name="e">Event arguments that contain the status of the mouse button and mouse position information</param>
         public bool MouseUpEvent(MouseEventArgs e)
         {
+            if (m_Grafx != null)
+            {
+                m_Grafx.Dispose();
+            }
             m_Grafx = m_HostControl.CreateGraphics();
 
             if (e.Button == MouseButtons.Left)
