@@ -179,6 +179,10 @@ namespace Display2DToolsTests
             Assert.Equal("Photo", ImageButton.ToolTipText);
             Assert.Equal(Color.Red.ToArgb(), ImagePicture.GetPixel(24, 24).ToArgb());
             Assert.Equal(0, Count(ImagePicture, new Rectangle(36, 3, 9, 11), c => c.ToArgb() == SystemColors.Highlight.ToArgb()));
+
+            Bitmap NotePicture = ImageButton.PaintItem(new ToolDisplayItem { DataHolder = new DataHolder("Text", "Note", "") });
+            Assert.Equal("", ImageButton.ToolTipText);
+            Assert.Equal(Color.White.ToArgb(), NotePicture.GetPixel(24, 24).ToArgb());
         }
 
         [Fact]
@@ -360,6 +364,9 @@ namespace Display2DToolsTests
                 Window = null;
                 Label Pan = Ui.Field<Label>(View, "lblPanRest");
                 Ui.Raise(Pan, "OnMouseDown", Ui.Mouse(2, Pan.Height - 2));
+                Form Status = Ui.Field<Form>(View, "m_StatusForm");
+                using (Graphics g = View.CreateGraphics())
+                    Assert.Equal((int)g.MeasureString(Status.Controls[0].Text, View.Font).Width + 20, Status.Width);
                 Assert.True(Ui.PumpUntil(() => Window != null, 2000));
                 Ui.Raise(Pan, "OnMouseUp", Ui.Mouse(2, Pan.Height - 2));
                 Assert.Equal(210.0, Window[0], 3);
@@ -377,6 +384,16 @@ namespace Display2DToolsTests
                 double[] Limits = new double[4];
                 Ui.Field<ICurveDisplayInterface>(View, "m_Curve").GetLimits(ref Limits[0], ref Limits[1], ref Limits[2], ref Limits[3]);
                 Assert.Equal(5.0, Limits[2]);
+
+                View.Width = 300;
+                View.ShowArrows = true;
+                View.SetDisplayLimits(200, 1100, 9, 1);
+                using (Bitmap Strip = new Bitmap(Area.Width, Area.Height))
+                {
+                    using (Graphics g = Graphics.FromImage(Strip))
+                        Ui.Raise(Area, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, Area.Width, Area.Height)));
+                    Assert.True(Count(Strip, new Rectangle(Area.Width - 1, 0, 1, Area.Height), c => c.ToArgb() == Color.Black.ToArgb()) > 0);
+                }
             }
         }
     }

@@ -730,6 +730,7 @@ namespace Display2DTools
             set
                 {
                 m_DrawColor = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(m_DrawColor);
                 }
             get
@@ -757,6 +758,7 @@ namespace Display2DTools
             set
                 {
                 m_FillColor = value;
+                m_FillPen.Dispose();
                 m_FillPen = new Pen(m_FillColor);
                 }
             get

@@ -603,6 +603,7 @@ namespace Display2DTools
             set
             {
                 m_DrawColor = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(m_DrawColor);
             }
         }

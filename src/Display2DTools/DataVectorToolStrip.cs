@@ -871,6 +871,7 @@ namespace Display2DTools
             set
             {
                 m_EmptyListTextColor = value;
+                m_EmptyListTextBrush.Dispose();
                 m_EmptyListTextBrush = new SolidBrush(m_EmptyListTextColor);
                 toolStrip1.Refresh();
             }
@@ -2201,6 +2202,11 @@ namespace Display2DTools
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_EmptyListTextBrush.Dispose();
+                m_EmptyListTextFont.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -202,6 +202,7 @@ namespace Display2DTools
             set
             {
                 m_DrawColor = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(this.m_DrawColor);
             }
         }

@@ -147,7 +147,9 @@ namespace Display2DTools
             {
                 m_FillTransparency = value;
                 Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+                m_FillPen.Dispose();
                 m_FillPen = new Pen(FillColor);
+                m_FillBrush.Dispose();
                 m_FillBrush = new SolidBrush(FillColor);
             }
         }
@@ -754,6 +756,7 @@ namespace Display2DTools
             set
             {
                 m_DrawColor = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(m_DrawColor,m_WidthHandles);
 
 
@@ -771,6 +774,7 @@ namespace Display2DTools
             set
             {
                 m_WidthHandles = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(m_DrawColor, m_WidthHandles);
 
             }
@@ -799,7 +803,9 @@ namespace Display2DTools
             {
                 m_FillColor = value;
                 Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+                m_FillPen.Dispose();
                 m_FillPen = new Pen(FillColor);
+                m_FillBrush.Dispose();
                 m_FillBrush = new SolidBrush(FillColor);
 
             }

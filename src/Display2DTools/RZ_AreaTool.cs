@@ -745,6 +745,7 @@ namespace Display2DTools
             set
             {
                 m_DrawColor = value;
+                m_DrawPen.Dispose();
                 m_DrawPen = new Pen(m_DrawColor);
                 DrawColorRZ = value;
             }
@@ -774,6 +775,7 @@ namespace Display2DTools
             set
             {
                 m_FillColor = value;
+                m_FillPen.Dispose();
                 m_FillPen = new Pen(m_FillColor);
                 FillColorRZ = value;
             }

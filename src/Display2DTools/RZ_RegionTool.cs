@@ -95,7 +95,9 @@ namespace Display2DTools
       {
         m_FillTransparency = value;
         Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+        m_FillPen.Dispose();
         m_FillPen = new Pen(FillColor);
+        m_FillBrush.Dispose();
         m_FillBrush = new SolidBrush(FillColor);
       }
     } //End of property FillTransparency
@@ -505,7 +507,7 @@ namespace Display2DTools
     public System.Drawing.Color DrawColor
     {
       get { return m_DrawColor;}
-      set { m_DrawColor = value; m_DrawPen = new Pen(m_DrawColor); DrawColorRZ = value;}
+      set { m_DrawColor = value; m_DrawPen.Dispose(); m_DrawPen = new Pen(m_DrawColor); DrawColorRZ = value;}
     } //End of property DrawColor
 
     /// <summary>
@@ -527,7 +529,9 @@ namespace Display2DTools
       { 
         m_FillColor = value;
         Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+        m_FillPen.Dispose();
         m_FillPen = new Pen(FillColor);
+        m_FillBrush.Dispose();
         m_FillBrush = new SolidBrush(FillColor);
         FillColorRZ = value;
       }

@@ -99,7 +99,9 @@ namespace Display2DTools
 			{
 				m_FillTransparency = value;
 				Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+				m_FillPen.Dispose();
 				m_FillPen = new Pen(FillColor);
+				m_FillBrush.Dispose();
 				m_FillBrush = new SolidBrush(FillColor);
 			}
 		}
@@ -469,6 +471,7 @@ namespace Display2DTools
 			set
 			{
 				m_DrawColor = value;
+				m_DrawPen.Dispose();
 				m_DrawPen = new System.Drawing.Pen(m_DrawColor);
 			}
 		}
@@ -498,7 +501,9 @@ namespace Display2DTools
 			{
 				m_FillColor = value;
 				Color FillColor = Color.FromArgb(m_FillTransparency, m_FillColor);
+				m_FillPen.Dispose();
 				m_FillPen = new Pen(FillColor);
+				m_FillBrush.Dispose();
 				m_FillBrush = new SolidBrush(FillColor);
 			}
 		}

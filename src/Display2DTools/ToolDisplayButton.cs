@@ -55,6 +55,16 @@ namespace Display2DTools
             m_HoverPen = new Pen(m_HoverColor);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                m_DrawPen.Dispose();
+                m_HoverPen.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             ToolDisplayItem di = m_DataItem;
@@ -78,12 +88,14 @@ namespace Display2DTools
                 {
                     Brush brush = new LinearGradientBrush(new Rectangle(0, 0, Width, Height), SystemColors.GradientActiveCaption, SystemColors.GradientInactiveCaption, LinearGradientMode.ForwardDiagonal);
                     e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
+                    brush.Dispose();
                 }
 
                 if (CheckState == CheckState.Checked)
                 {
                     Brush brush = new LinearGradientBrush(new Rectangle(0, 0, Width, Height), SystemColors.GradientActiveCaption, SystemColors.GradientInactiveCaption, LinearGradientMode.ForwardDiagonal);
                     e.Graphics.FillRectangle(brush, 0, 0, Width, Height);
+                    brush.Dispose();
                 }
                 if (m_CurveDisplay != null)
                 {
@@ -123,6 +135,7 @@ namespace Display2DTools
                 {
                     Brush brush = new SolidBrush(Color.Blue);
                     e.Graphics.FillRectangle(brush, 1, 1, 6, 6);
+                    brush.Dispose();
                 }
             }
 
@@ -187,12 +200,9 @@ namespace Display2DTools
                         }
                     }
                 }
-                else
-                {
-                    m_DataItem=null;
-                    this.AutoToolTip = false;
-                    this.ToolTipText = "";
-                }
+                m_DataItem=null;
+                this.AutoToolTip = false;
+                this.ToolTipText = "";
             }
         }
 
@@ -217,7 +227,7 @@ namespace Display2DTools
         public Color HoverColor
         {
             get { return m_HoverColor; }
-            set { m_HoverColor=value; m_HoverPen = new Pen(m_HoverColor); }
+            set { m_HoverColor=value; m_HoverPen.Dispose(); m_HoverPen = new Pen(m_HoverColor); }
         }
 
         public bool ReverseDisplay

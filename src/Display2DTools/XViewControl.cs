@@ -353,15 +353,15 @@ namespace Display2DTools
 				this.m_RightHandleRegion = this.m_RightHandlePixel;
 			}
 
-            if (this.m_LeftHandlePixel < 0 || this.m_LeftHandlePixel > this.Width)
+            if (this.m_LeftHandlePixel < 0 || this.m_LeftHandlePixel > this.picCurveArea.Width)
             {
                 this.m_LeftHandlePixel = 0;
                 this.m_LeftHandleRegion = 0;
             }
-            if (this.m_RightHandlePixel < 0 || this.m_RightHandlePixel > this.Width)
+            if (this.m_RightHandlePixel < 0 || this.m_RightHandlePixel > this.picCurveArea.Width)
             {
-                this.m_RightHandlePixel = this.Width;
-                this.m_RightHandleRegion = this.Width;
+                this.m_RightHandlePixel = this.picCurveArea.Width;
+                this.m_RightHandleRegion = this.picCurveArea.Width;
             }
 
             e.Graphics.FillRectangle(this.BkgBrush, this.m_LeftHandleRegion, 0, this.m_RightHandleRegion - this.m_LeftHandleRegion, this.Height);
@@ -511,6 +511,7 @@ namespace Display2DTools
             set
             {
                 this.m_BackgroundColor = value;
+                this.BkgBrush.Dispose();
                 this.BkgBrush = new SolidBrush(this.m_BackgroundColor);
             }
         }
@@ -540,6 +541,7 @@ namespace Display2DTools
             set
             {
                 this.m_PenColor = value;
+                this.APen.Dispose();
                 this.APen = new Pen(this.m_PenColor);
             }
         }
@@ -577,7 +579,7 @@ namespace Display2DTools
                 return;
             }
 
-            m_StatusForm.Size = new Size(250, m_StatusForm.Font.Height + 3);
+            m_StatusForm.Height = m_StatusForm.Font.Height + 3;
             Point P = new Point(picCurveArea.Left, (0 - (m_StatusForm.Font.Height + 4)));
             P = this.PointToScreen(P);
             m_StatusForm.Location = P;
@@ -615,7 +617,9 @@ namespace Display2DTools
 
             s.AppendFormat(Properties.Resources.IDS_FromTo, LeftInfoString, RightInfoString);
 
-            SizeF size = this.CreateGraphics().MeasureString(s.ToString(), this.Font);
+            Graphics g = this.CreateGraphics();
+            SizeF size = g.MeasureString(s.ToString(), this.Font);
+            g.Dispose();
             this.m_StatusForm.Width = (int)size.Width + 20;
 
             m_StatusForm.StatusText = s.ToString();
@@ -1149,6 +1153,11 @@ namespace Display2DTools
             if( disposing && components != null)
             {
                 components.Dispose();
+            }
+            if ( disposing )
+            {
+                this.BkgBrush.Dispose();
+                this.APen.Dispose();
             }
             
             base.Dispose( disposing );
