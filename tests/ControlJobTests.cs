@@ -73,6 +73,13 @@ namespace Display2DToolsTests
 
                 Assert.Null(Bar.ToolBarImageList);
                 Assert.Equal(0, Bar.ToolCount);
+
+                ToolBarControl Removed = (ToolBarControl)Host.CreateComponent(typeof(ToolBarControl));
+                ImageList Kept = (ImageList)Host.CreateComponent(typeof(ImageList));
+                Removed.ToolBarImageList = Kept;
+                Host.DestroyComponent(Removed);
+                Host.DestroyComponent(Kept);
+                Assert.Same(Kept, Removed.ToolBarImageList);
             }
         }
 
@@ -319,6 +326,22 @@ namespace Display2DToolsTests
                 Assert.Equal(new object[] { A, B, C }, new[] { Tray[0], Tray[1], Tray[2] });
                 Tray.SortByDate();
                 Assert.Equal(new object[] { B, C, A }, new[] { Tray[0], Tray[1], Tray[2] });
+                IDataHolder[] Copy = new IDataHolder[4];
+                Tray.CopyTo(Copy, 1);
+                Assert.Equal(new IDataHolder[] { null, B, C, A }, Copy);
+
+                System.Func<DataHolder, System.Delegate> Listeners = Each => Ui.Field<System.Delegate>(Each.Data, "OnEndDataVectorChangeHandler");
+                DataHolder D = Holder("D");
+                Tray.Insert(0, D);
+                Assert.NotNull(Listeners(D));
+                Tray.Remove(D);
+                Assert.Null(Listeners(D));
+
+                Tray.SelectedDataHolder = C;
+                Tray.SelectedDataHolder = A;
+                Assert.Same(A, Tray.SelectedDataHolder);
+                Tray.Clear();
+                Assert.Null(Listeners(A));
             }
         }
 

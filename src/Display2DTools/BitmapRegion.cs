@@ -41,7 +41,13 @@ namespace Display2DTools
 
                 // Make region.
                 GraphicsPath path = CalculateControlGraphicsPath(bitmap);
+                Region OldRegion = form.Region;
                 form.Region = new System.Drawing.Region(path);
+                path.Dispose();
+                if (OldRegion != null)
+                {
+                    OldRegion.Dispose();
+                }
             }
             else
             {
@@ -56,7 +62,13 @@ namespace Display2DTools
 
                     // Make region.
                     GraphicsPath path = CalculateControlGraphicsPath(bitmap);
+                    Region OldRegion = button.Region;
                     button.Region = new Region(path);
+                    path.Dispose();
+                    if (OldRegion != null)
+                    {
+                        OldRegion.Dispose();
+                    }
                 }
             }
         }

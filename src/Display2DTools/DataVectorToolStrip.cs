@@ -1454,6 +1454,14 @@ namespace Display2DTools
             toolStrip1.Invalidate();
         }
 
+        private void StopListening(IDataHolder DataHolder)
+        {
+            if (DataHolder.Data is IDataVector)
+            {
+                (DataHolder.Data as IDataVector).OnEndDataVectorChangeHandler -= new EndDataVectorChangeHandler(DataVector_OnEndDataVectorChangeHandler);
+            }
+        }
+
         public void SetDataHolderHighlight(IDataHolder DataHolder, bool Highlighted)
         {
             ToolDisplayItem TheDataItem = null;
@@ -1535,6 +1543,10 @@ namespace Display2DTools
         {
             if (OnBeforeRemoveItem(null))
             {
+                foreach (ToolDisplayItem TheDataItem in m_DataItemList)
+                {
+                    StopListening(TheDataItem.DataHolder);
+                }
                 m_DataItemList.Clear();
 
                 PutDataVectorsInButtons();
@@ -1594,6 +1606,10 @@ namespace Display2DTools
                     TheDataItem.DataHolder = TheDataHolder;
 
                     m_DataItemList.Insert(index, TheDataItem);
+                    if (TheDataHolder.Data is IDataVector)
+                    {
+                        (TheDataHolder.Data as IDataVector).OnEndDataVectorChangeHandler += new EndDataVectorChangeHandler(DataVector_OnEndDataVectorChangeHandler);
+                    }
 
                     PutDataVectorsInButtons();
 
@@ -1639,6 +1655,7 @@ namespace Display2DTools
                     {
                         if (IndexOf(TheDataHolder) >= 0)
                         {
+                            StopListening(TheDataHolder);
                             m_DataItemList.RemoveAt(IndexOf(TheDataHolder));
                         }
                     }
@@ -1649,6 +1666,7 @@ namespace Display2DTools
                     {
                         if (IndexOf(value) >= 0)
                         {
+                            StopListening(value as IDataHolder);
                             m_DataItemList.RemoveAt(IndexOf(value));
                         }
                     }
@@ -1677,6 +1695,7 @@ namespace Display2DTools
                 object TheItem = m_DataItemList[index];
                 if (OnBeforeRemoveItem(TheItem))
                 {
+                    StopListening(m_DataItemList[index].DataHolder);
                     m_DataItemList.RemoveAt(index);
 
                     PutDataVectorsInButtons();
@@ -1716,8 +1735,8 @@ namespace Display2DTools
             IDataHolder[] TheHolderArray = array as IDataHolder[];
             if (TheHolderArray != null)
             {
-                int ArrayIndex = 0;
-                for (int Counter = index; Counter < m_DataItemList.Count; Counter++)
+                int ArrayIndex = index;
+                for (int Counter = 0; Counter < m_DataItemList.Count; Counter++)
                 {
                     TheHolderArray[ArrayIndex] = m_DataItemList[Counter].DataHolder;
                     ArrayIndex++;
@@ -1943,6 +1962,7 @@ namespace Display2DTools
                 {
                     if (OnBeforeSelectionChange(TheDataItem.DataHolder))
                     {
+                        DeselectAllHolders(null);
                         TheDataItem.SelectType = DataSelectType.Selected;
 
                         OnAfterSelectionChange(TheDataItem.DataHolder);

@@ -342,6 +342,17 @@ namespace Display2DTools
         serv.ComponentRemoved += new ComponentEventHandler(this.ComponentRemoved);
     }//End of method Initialize
 
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing)
+      {
+        IComponentChangeService serv = (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+        if (serv != null)
+          serv.ComponentRemoved -= new ComponentEventHandler(this.ComponentRemoved);
+      }
+      base.Dispose(disposing);
+    }
+
     //------------------------------------------------------------------------------------
     // Verbs property
     //------------------------------------------------------------------------------------
