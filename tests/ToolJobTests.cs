@@ -285,6 +285,15 @@ namespace Display2DToolsTests
                 Assert.Equal(2.5, Reported[0], 3);
 
                 AssertMoveReleasesGraphics(Host, Cross, typeof(CrossHairTool), 100, 100, MouseButtons.None);
+
+                Host.Top = 40;
+                Cross.ShowFullHeightCursor = true;
+                using (Bitmap Picture = new Bitmap(400, 300))
+                {
+                    using (Graphics g = Graphics.FromImage(Picture))
+                        Cross.Draw(g);
+                    Assert.Equal(Cross.DrawColor.ToArgb(), Picture.GetPixel(100, 5).ToArgb());
+                }
             }
         }
 
@@ -294,6 +303,8 @@ namespace Display2DToolsTests
             using (TestHost Host = new TestHost())
             {
                 MultiCursorTool Cursors = Tool<MultiCursorTool>(Host, DisplayToolTypes.ScrollControl);
+                Cursors.PrimaryCursorName = "A";
+                Host.Key(Keys.Left);
                 Cursors.AddCursorTool("A", 3, System.Drawing.Color.Red, 1);
                 string Name = null;
                 double Value = 0, Y = 0;
@@ -315,6 +326,19 @@ namespace Display2DToolsTests
                 Host.Down(199, 150);
                 AssertMoveReleasesGraphics(Host, Cursors, typeof(MultiCursorTool), 210, 150, MouseButtons.Left);
                 Host.Up(210, 150);
+
+                Cursors.Location = new Point(20, 10);
+                Host.Drag(210, 150, 410, 150);
+                Host.Key(Keys.Left);
+                Assert.Equal(10.225, Value, 3);
+
+                Cursors.AddCursorTool("B", 11, Color.Green, 1, true, true);
+                using (Bitmap Picture = new Bitmap(400, 300))
+                {
+                    using (Graphics g = Graphics.FromImage(Picture))
+                        Cursors.Draw(g);
+                    Assert.Equal(Color.Green.ToArgb(), Picture.GetPixel(200, 10).ToArgb());
+                }
             }
         }
 

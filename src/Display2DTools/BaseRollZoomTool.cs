@@ -553,7 +553,7 @@ namespace Display2DTools
                 UserControl theUserControl = theCurveControl as UserControl;
                 if (theUserControl != null)
                 {
-                  xRange = (m_Right - m_Left) / theUserControl.Width;
+                  xRange = (m_Right - m_Left) / m_DrawAreaWidth;
                   yRange = (m_Bottom - m_Top) / (m_DrawAreaHeight);
                 }
 
@@ -606,8 +606,8 @@ namespace Display2DTools
 
             // Start a drag/drop operation
 
-              bool doDragDrop = true;
-              if (OnBeforeDragDropHandler != null)
+              bool doDragDrop = m_DataDelivery != null;
+              if (doDragDrop && OnBeforeDragDropHandler != null)
               {
                 doDragDrop = OnBeforeDragDropHandler(m_DataDelivery);
               }

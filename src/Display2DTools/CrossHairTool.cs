@@ -142,7 +142,7 @@ namespace Display2DTools
                 Curve.GetXPosAtXValue(vli.XPosition, ref xpos);
                 if (m_ShowFullHeightVerticalLines)
                 {
-                    dc.DrawLine(pLine, xpos, m_HostControl.Location.Y, xpos, m_HostControl.Location.Y + m_HostControl.Height);
+                    dc.DrawLine(pLine, xpos, 0, xpos, m_HostControl.Height);
                 }
                 else
                 {
@@ -154,7 +154,7 @@ namespace Display2DTools
 
             if (m_ShowFullHeightCursor == true)
             {
-                dc.DrawLine(m_DrawPen, m_CursorXPosition, m_HostControl.Location.Y, m_CursorXPosition, m_HostControl.Location.Y + m_HostControl.Height);
+                dc.DrawLine(m_DrawPen, m_CursorXPosition, 0, m_CursorXPosition, m_HostControl.Height);
             }
             else
             {

@@ -408,7 +408,7 @@ namespace Display2DTools
             {
                 if (m_CursorVertical[Index])
                 {
-                    if ((Position >= 0) && (Position <= Width))
+                    if ((Position >= 0) && (Position <= m_Location.X + Width))
                     {
                         m_CursorPosition[Index] = Position;
                         m_ValidPoints = true;
@@ -418,7 +418,7 @@ namespace Display2DTools
                 }
                 else
                 {
-                    if ((Position >= 0) && (Position <= Height))
+                    if ((Position >= 0) && (Position <= m_Location.Y + Height))
                     {
                          m_CursorPosition[Index] = Position;
                         m_ValidPoints = true;
@@ -752,7 +752,7 @@ namespace Display2DTools
                                                     }
                                                     else
                                                     {
-                                                        YPos = m_Location.X;
+                                                        YPos = m_Location.Y;
                                                     }
                                                 }
                                             }
@@ -772,6 +772,7 @@ namespace Display2DTools
                                 {
                                     dc.DrawLine(pen, m_ActiveXPos, m_CursorPosition[i], m_ActiveXPos + m_ActiveWidth, m_CursorPosition[i]);
                                 }
+                                pen.Dispose();
                             }
                         }
                     }
@@ -1009,7 +1010,7 @@ namespace Display2DTools
                 {
                     if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right)
                     {
-                        if ((m_CursorValue.Count == 1) || (m_PrimaryCursorName.Length > 0))
+                        if ((m_CursorValue.Count == 1) || (m_PrimaryCursorName.Length > 0 && m_CursorValue.Count > 0))
                         {
                             m_CurrentIndex = 0;
                             if (m_PrimaryCursorName.Length > 0)
@@ -1324,7 +1325,7 @@ namespace Display2DTools
 
         public void SelectionChanged()
         {
-            if ((m_CursorValue.Count == 1) || (m_PrimaryCursorName.Length > 0))
+            if ((m_CursorValue.Count == 1) || (m_PrimaryCursorName.Length > 0 && m_CursorValue.Count > 0))
             {
                 int Index = 0;
 

@@ -171,8 +171,8 @@ namespace Display2DTools
         /// </summary>
         public void SetToIdleState()
         {
-            m_HostControl.Refresh();
             m_State = ToolStates.Idle;
+            m_HostControl.Refresh();
         }
         /// <summary>
         /// This returns the ranges of the area that is currently boxed
@@ -681,7 +681,7 @@ namespace Display2DTools
                             {
                                 RangeY = m_Bottom - m_Top;
                                 RangeX = m_Right - m_Left;
-                                UnitsPerPixelX = RangeX / TheControl.Width;
+                                UnitsPerPixelX = RangeX / m_DrawAreaWidth;
                                 UnitsPerPixelY = RangeY / m_DrawAreaHeight;
                             }
                             double ValueX = UnitsPerPixelX * (e.X - m_Anchor.X);
