@@ -161,6 +161,23 @@ namespace Display2DToolsTests
                 new AnnotationAdjustNoDisplay().AdjustAnnotationToFitDisplay(g, Moved, Info);
                 Assert.Equal(Labels[0].YTextPosition, MovedLabels[0].YTextPosition, 6);
                 Assert.Equal(Labels[1].YTextPosition, MovedLabels[1].YTextPosition, 6);
+
+                double[] StepY = new double[101];
+                for (int i = 55; i < 101; i++)
+                    StepY[i] = 10;
+                DataVector Step = new DataVector(TestHost.Line(0, 0.1, 101), StepY, AxisTypes.Volts);
+                AnnotationDataText Blocked = new AnnotationDataText { Text = "First peak", XLinePosition = 5.0 };
+                Step.Annotations.AddAnnotation(Blocked);
+                Step.Annotations.AddAnnotation(new AnnotationDataText { Text = "Far", XLinePosition = 0.5 });
+                Info.Location = new Point(0, 0);
+                new AnnotationAdjustNoDisplay().AdjustAnnotationToFitDisplay(g, Step, Info);
+                Assert.Equal(new[] { 4.25, 2.8 }, new[] { Blocked.XTextPosition, Blocked.YTextPosition }, new Close());
+
+                DataVector Ramp = new DataVector(TestHost.Line(0, 0.1, 101), TestHost.Line(0, 0.1, 101), AxisTypes.Volts);
+                AnnotationDataText[] Sticks = PeakLabels(Ramp);
+                Sticks[1].XLinePosition = 5.5;
+                new AnnotationAdjustNoDisplay().SetMinimumStickHeight(g, Ramp, Info);
+                Assert.Equal(5.5, Sticks[0].XTextPosition, 3);
             }
         }
     }
