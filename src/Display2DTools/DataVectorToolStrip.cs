@@ -2226,7 +2226,6 @@ namespace Display2DTools
             if (disposing)
             {
                 m_EmptyListTextBrush.Dispose();
-                m_EmptyListTextFont.Dispose();
             }
             base.Dispose(disposing);
         }
