@@ -1454,6 +1454,14 @@ namespace Display2DTools
             toolStrip1.Invalidate();
         }
 
+        private void StartListening(IDataHolder DataHolder)
+        {
+            if (DataHolder.Data is IDataVector)
+            {
+                (DataHolder.Data as IDataVector).OnEndDataVectorChangeHandler += new EndDataVectorChangeHandler(DataVector_OnEndDataVectorChangeHandler);
+            }
+        }
+
         private void StopListening(IDataHolder DataHolder)
         {
             if (DataHolder.Data is IDataVector)
@@ -1495,13 +1503,7 @@ namespace Display2DTools
                 m_DataItemList.Add(TheDataItem);
                 InsertedIndex = m_DataItemList.Count - 1;
 
-                if (DataHolder.Data != null)
-                {
-                    if (DataHolder.Data is IDataVector)
-                    {
-                        (DataHolder.Data as IDataVector).OnEndDataVectorChangeHandler += new EndDataVectorChangeHandler(DataVector_OnEndDataVectorChangeHandler);
-                    }
-                }
+                StartListening(DataHolder);
 
                 if (m_EnableUpdate)
                 {
@@ -1606,10 +1608,7 @@ namespace Display2DTools
                     TheDataItem.DataHolder = TheDataHolder;
 
                     m_DataItemList.Insert(index, TheDataItem);
-                    if (TheDataHolder.Data is IDataVector)
-                    {
-                        (TheDataHolder.Data as IDataVector).OnEndDataVectorChangeHandler += new EndDataVectorChangeHandler(DataVector_OnEndDataVectorChangeHandler);
-                    }
+                    StartListening(TheDataHolder);
 
                     PutDataVectorsInButtons();
 
